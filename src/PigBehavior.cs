@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder with no behaviour yet; Start and Update are empty.
+/// </summary>
+public class PigBehavior : MonoBehaviour
+{
+ private void Start()
+ {
+ }
+
+ private void Update()
+ {
+ }
+}
