@@ -55,8 +55,8 @@ public class BulkOrderForm : MonoBehaviour
         //Traps
         for (int i = 1; i < System.Enum.GetValues(typeof(Enums.TRAPS)).Length; i++)
         {
-            // Decoy traps are never offered in the order form.
-            if (i == (int)Enums.TRAPS.Decoy)
+            // The last trap (Scarecrow) comes with the general catalogue, as on the catalogue's trap pages.
+            if (i == (int)Enums.TRAPS.Scarecrow)
                 continue;
 
             var t = Instantiate(prefab);

@@ -75,7 +75,6 @@ public static class EntriesList
                     energyEntries.Add((EntryRef)loadedEntries[i]);
                     break;
                 default:
-                case Enums.CATALOGUE_CATEGORIES.None:
                     noCat++;
                     break;
             }

@@ -96,6 +96,11 @@ public static class Enums
         Scarecrow
     }
 
+    public enum FENCING_LEVEL
+    {
+        Empty, Stone, Wood, Brick
+    }
+
     /// <summary>
     /// There is no None member, so a default or zero-initialised CRITTERS field reads as Rat rather
     /// than as an absent critter.

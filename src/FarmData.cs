@@ -201,7 +201,7 @@ public static class FarmLog
         }
     }
 
-    public static void AddLine(LogAction action, string[] args)
+    public static void AddLine(LogAction action, params string[] args)
     {
         if (LogFarm)
         {

@@ -718,7 +718,7 @@ public class FarmPlot : MonoBehaviour
         trap.transform.position = transform.position;
         trap.transform.SetParent(transform);
         trap.SetIndex(Global.NextTrapIndex());
-        FarmLog.AddLine(FarmLog.LogAction.TRAP, "ID: " + trap.TrapIndex.ToString(),  "X: " + x.ToString(), "Y: " + y.ToString(), this.Trap.ToString(), "Level: " + trap.UpgradeLevel.ToString(), "Energy: " + Constants.TRAP_SETUP_ENERGY.ToString());
+        FarmLog.AddLine(FarmLog.LogAction.TRAP_PLACED, "ID: " + trap.TrapIndex.ToString(),  "X: " + x.ToString(), "Y: " + y.ToString(), this.Trap.ToString(), "Level: " + trap.UpgradeLevel.ToString(), "Energy: " + Constants.TRAP_SETUP_ENERGY.ToString());
         grass.SetActive(false);
         Inventory.Energy -= Constants.TRAP_SETUP_ENERGY;
 

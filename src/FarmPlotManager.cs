@@ -83,15 +83,15 @@ public class FarmPlotManager : MonoBehaviour
             weedPlotY = Random.Range(0, Constants.FARM_WIDTH);
 
             //If plot already has a weed, try again
-            if (farmland[weedPlotX, weedPlotY].Weed != (int)Constants.Weeds.NONE)
+            if (farmland[weedPlotX, weedPlotY].Weed != Enums.WEED.None)
                 continue;
 
             //if is planted and is easy difficulty, try again
-            if (Global.Difficulty == (int)Constants.Difficulties.EASY && farmland[weedPlotX, weedPlotY].isPlanted)
+            if (Global.Difficulty == 0 && farmland[weedPlotX, weedPlotY].isPlanted)
                 continue;
 
             //if is being trapped, try again
-            if (farmland[weedPlotX, weedPlotY].Trap != (int)Constants.Traps.NONE || farmland[weedPlotX, weedPlotY].isFenced)
+            if (farmland[weedPlotX, weedPlotY].Trap != Enums.TRAPS.None || farmland[weedPlotX, weedPlotY].isFenced)
                 continue;
 
             farmland[weedPlotX, weedPlotY].SproutWeed();
@@ -224,7 +224,7 @@ public class FarmPlotManager : MonoBehaviour
         if (nit)
         {
             totalNutrients++;
-            if (farmland[x, y].NitrogenLevel > (int)Constants.NutrientLevel.NONE)
+            if (farmland[x, y].NitrogenLevel > 0)
             {
                 currentNutrients++;
                 farmland[x, y].NitrogenLevel--;
@@ -233,7 +233,7 @@ public class FarmPlotManager : MonoBehaviour
         if (pho)
         {
             totalNutrients++;
-            if (farmland[x, y].PhosphorusLevel> (int)Constants.NutrientLevel.NONE)
+            if (farmland[x, y].PhosphorusLevel> 0)
             {
                 currentNutrients++;
                 farmland[x, y].PhosphorusLevel--;
@@ -242,7 +242,7 @@ public class FarmPlotManager : MonoBehaviour
         if (pot)
         {
             totalNutrients++;
-            if (farmland[x, y].PotassiumLevel > (int)Constants.NutrientLevel.NONE)
+            if (farmland[x, y].PotassiumLevel > 0)
             {
                 currentNutrients++;
                 farmland[x, y].PotassiumLevel--;
@@ -307,7 +307,7 @@ public class FarmPlotManager : MonoBehaviour
         {
             for (int j = 0; j < Constants.FARM_WIDTH; j++)
             {
-                if (instance.farmland[i, j].Trap != (int)Constants.Traps.NONE)
+                if (instance.farmland[i, j].Trap != Enums.TRAPS.None)
                 {
                     instance.farmland[i, j].RemoveTrap();
                 }

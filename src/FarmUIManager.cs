@@ -295,7 +295,7 @@ public class FarmUIManager: MonoBehaviour
             case (int)Enums.FERTILIZER.Nitrogen:
                 fertilizerButtons[0].sprite = squareButtonHighlight;
                 break;
-            case (int)Enums.FERTILIZER.Phosphorous:
+            case (int)Enums.FERTILIZER.Phosphorus:
                 fertilizerButtons[1].sprite = squareButtonHighlight;
                 break;
             case (int)Enums.FERTILIZER.Potassium:
@@ -474,16 +474,16 @@ public class FarmUIManager: MonoBehaviour
 
         switch (season)
         {
-            case (int) Enums.SEASONS.Spring:
+            case (int) Enums.SEASON.Spring:
                 s += "Spring";
                 break;
-            case (int) Enums.SEASONS.Summer:
+            case (int) Enums.SEASON.Summer:
                 s += "Summer";
                 break;
-            case (int) Enums.SEASONS.Autumn:
+            case (int) Enums.SEASON.Autumn:
                 s += "Autumn";
                 break;
-            case (int) Enums.SEASONS.Winter:
+            case (int) Enums.SEASON.Winter:
                 s += "Winter";
                 break;
             default:

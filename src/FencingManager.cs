@@ -337,7 +337,7 @@ public class FencingManager : MonoBehaviour
             // gives 2*(SIZE+SPACING), and then the shared offset is added.
             newFencing.transform.position = new Vector3((x * Constants.FARM_PLOT_SIZE) + (x * Constants.FARM_PLOT_SPACING), 0, (y * Constants.FARM_PLOT_SIZE) + (y * Constants.FARM_PLOT_SPACING)) + Constants.FARM_PLOT_OFFSET;
             newFencing.transform.SetParent(content);
-            CrittersManager.Instance.Farm[x, y].fenced = true;
+            CrittersManager.Instance.Farm[x + 1, y + 1].fenced = true;
 
             AddFenceBlocking(new Vector2Int(x, y));
         }
@@ -348,7 +348,7 @@ public class FencingManager : MonoBehaviour
             Destroy(toDestroy.gameObject);
 
             RemoveFenceBlocking(new Vector2Int(x, y));
-            CrittersManager.Instance.Farm[x, y].fenced = false;
+            CrittersManager.Instance.Farm[x + 1, y + 1].fenced = false;
         }
 
         // Diagonal neighbours are included because GetAdjacency reports corner plots too.

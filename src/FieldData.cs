@@ -121,7 +121,7 @@ public class FieldData
                 farmData.tillState = currentPlot.isTilled;
 
                 //Gets the crop and trap data if it exists
-                if (currentPlot.CropType != Constants.CropType.NONE)
+                if (currentPlot.CropType != Enums.CROPS.None)
                 {
                     FieldDataCrop addCrop = new FieldDataCrop();
                     addCrop.index = currentPlot.CropIndex;
@@ -134,7 +134,7 @@ public class FieldData
                     cropData.Add(addCrop);
                 }
 
-                if (currentPlot.Trap != Constants.TrapType.NONE)
+                if (currentPlot.Trap != Enums.TRAPS.None)
                 {
                     FieldDataTrap addTrap = new FieldDataTrap();
                     // Index and levels come from PlacedTrap, which must be set whenever Trap is
@@ -150,7 +150,7 @@ public class FieldData
                     trapData.Add(addTrap);
                 }
 
-                if (currentPlot.Weed != Constants.WeedType.NONE)
+                if (currentPlot.Weed != Enums.WEED.None)
                 {
                     FieldDataWeed addWeed = new FieldDataWeed();
                     //Weeds have no index; only the ID and plot are needed

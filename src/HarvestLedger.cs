@@ -44,6 +44,7 @@ public class HarvestLedger : MonoBehaviour
             nextPage.SetActive(false);
             return;
         }
+        leftPage.gameObject.SetActive(true);
 
         if (currentIndex == 0)
         {

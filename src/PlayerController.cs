@@ -297,7 +297,7 @@ public class PlayerController : MonoBehaviour
                         // A farm plot is a move target only when it is empty and holds no trap.
                         if (hit.collider.tag == "Farmplot")
                         {
-                            if (!hit.transform.GetComponent<FarmPlot>().isPlanted && hit.transform.GetComponent<FarmPlot>().Trap == Enums.TRAP_TYPES.NoTrap)
+                            if (!hit.transform.GetComponent<FarmPlot>().isPlanted && hit.transform.GetComponent<FarmPlot>().Trap == Enums.TRAPS.None)
                             {
                                 navMeshAgent.SetDestination(navHit.position);
                                 animator.SetBool("isWalking", true);

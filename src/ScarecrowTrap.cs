@@ -26,7 +26,7 @@ public class ScarecrowTrap : Trap
 	protected override IEnumerator NightCycle()
 	{
 		// Don't wander onto this plot
-		CrittersManager.Instance.Farm[position.x, position.y].occupied = true;
+		CrittersManager.Instance.Farm[position.x + 1, position.y + 1].occupied = true;
 
 		while(!DayCycleManager.Instance.IsDay)
 		{

@@ -191,9 +191,7 @@ public static class ValueDump
 
         // TRAPS
         log.AddLine("=== TRAPS ===");
-        // The bound comes from the Trap type while the lookup casts to Enums.TRAPS, so the two
-        // need matching member counts.
-        for(int i = 1; i < System.Enum.GetValues(typeof(Trap)).Length; i ++) 
+        for(int i = 1; i < System.Enum.GetValues(typeof(Enums.TRAPS)).Length; i ++) 
         {
             TrapRef trap = TrapsList.GetTrap((Enums.TRAPS) i);
             log.AddLine($"Trap: {trap.TrapType} {{");
