@@ -436,11 +436,11 @@ public static class FarmScene
         Set(farmUI, "HUD", hud.gameObject);
 
         // Status bar.
-        Set(farmUI, "moneyText", Text("MoneyText", hud, "$0"));
-        Set(farmUI, "timeText", Text("TimeText", hud, "7:00 AM"));
-        Set(farmUI, "dayText", Text("DayText", hud, "1"));
-        Set(farmUI, "seasonText", Text("SeasonText", hud, "Spring"));
-        Set(farmUI, "yearText", Text("YearText", hud, "1"));
+        Set(farmUI, "moneyText", Text("MoneyText", hud));
+        Set(farmUI, "timeText", Text("TimeText", hud));
+        Set(farmUI, "dayText", Text("DayText", hud));
+        Set(farmUI, "seasonText", Text("SeasonText", hud));
+        Set(farmUI, "yearText", Text("YearText", hud));
         TextMeshProUGUI critters = Text("CritterText", hud);
         critters.gameObject.SetActive(false);
         Set(farmUI, "critterText", critters);

@@ -65,6 +65,13 @@ public class CameraController : MonoBehaviour
     /// </summary>
     private void LateUpdate()
     {
+        // After SceneController's Deactivate calls in this frame the managers read below are gone;
+        // this object is destroyed at the end of the frame.
+        if (instance != this || DayCycleManager.Instance == null)
+        {
+            return;
+        }
+
         UpdateFreeCam();
 
         Transform target = null;

@@ -85,7 +85,7 @@ public class FreeCam : MonoBehaviour
 
         // Dead zone if needed
         if (combinedVector.magnitude >= 0.1f)
-            transform.Translate(combinedVector * Constants.MOVE_SPEED * Time.deltaTime);
+            transform.Translate(combinedVector * Constants.MOVE_SPEED * Time.deltaTime, Space.World);
         
         // Bounds are checked on this object's position but written to the camera, so the two must
         // be the same transform.

@@ -73,7 +73,7 @@ public static class Inventory
         foreach (HarvestEntryData hentry in SaveData.farmSave.harvestLedger)
         {
             // convert: struct -> HarvestLedgerEntry
-            ledger = new HarvestLedgerEntry((Enums.CROPS)hentry.cropID, (Enums.QUALITY_LEVEL)hentry.quality, (int)hentry.quality, hentry.date, hentry.price);
+            ledger = new HarvestLedgerEntry((Enums.CROPS)hentry.cropID, (Enums.QUALITY_LEVEL)hentry.quality, hentry.quantity, hentry.date, hentry.price);
             HarvestLedger.Add(ledger);
         }
 

@@ -1,35 +1,252 @@
+using Action = System.Action;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Nights and dawns (DayCycleManager) and the night's critters (CrittersManager), played from the
+/// start program's scenes. The player stands at (-9, -3): plots (3..5, 0) are at z -2, plots
+/// (3..5, 1) at z -0.5, x -10.5, -9 and -7.5.
+/// </summary>
 public class NightTests
 {
-    static void P(string s) { File.AppendAllText("/tmp/night-scratch/explore.txt", s + "\n"); }
+    static readonly string[] Row0 = { "-10.5 -2", "-9 -2", "-7.5 -2" };
+    static readonly string[] Row1 = { "-10.5 -0.5", "-9 -0.5", "-7.5 -0.5" };
+
+    /// <summary>A new farm in slot 0, made from the main menu with the farm log toggle on.</summary>
+    static void NewLoggedFarm(string name, int difficulty)
+    {
+        Play.Boot();
+        Play.Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField " + name,
+            "set LogFarmToggle on", "ui MainMenu ToggleFarmLog", "ui MainMenu SelectDifficulty " + difficulty,
+            "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation");
+    }
+
+    /// <summary>Uses the current tool (or a seed or trap picked by pick) on the plots clicked.</summary>
+    static void OnPlots(string tool, string pick, params string[] points)
+    {
+        Play.Run("ui FarmUI " + tool);
+        if (pick != null)
+        {
+            Play.Run(pick);
+        }
+        foreach (string p in points)
+        {
+            Play.Run("click " + p, "wait 0.7");
+        }
+        Play.Run("ui FarmUI " + tool);
+    }
+
+    /// <summary>Dev menu: opens it, sets its inputs, presses a button, closes it.</summary>
+    static void Dev(params string[] lines)
+    {
+        Play.Run("key DevMenu");
+        Play.Run(lines);
+        Play.Run("key DevMenu");
+    }
+
+    /// <summary>Runs second by second until dawn (at most maxSeconds), calling each() after every second.</summary>
+    static void UntilDawn(float maxSeconds, Action each = null)
+    {
+        for (int i = 0; i < maxSeconds && !DayCycleManager.Instance.IsDay; i++)
+        {
+            Play.Run("wait 1");
+            if (each != null)
+            {
+                each();
+            }
+        }
+        Assert.True(DayCycleManager.Instance.IsDay, "no dawn after " + maxSeconds + " s");
+    }
+
+    /// <summary>Runs body with the working directory (where Logs/ goes) in the test's data folder.</summary>
+    static void InDataFolder(Action body)
+    {
+        string before = Directory.GetCurrentDirectory();
+        try
+        {
+            Directory.SetCurrentDirectory(Play.DataPath);
+            body();
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(before);
+        }
+    }
 
     [Fact]
-    public void Explore()
+    public void NightAndDawn_GrowTheCropRefillEnergySaveDayOneAndWriteTheLog()
     {
-        File.WriteAllText("/tmp/night-scratch/explore.txt", "");
-        Play.NewFarm();
-        Random.InitState(7);
-        P(Play.Run("ui FarmUI ToggleTillEarth"));
-        foreach (var c in new[] { "-10.5 -2", "-9 -2", "-7.5 -2", "-9 -0.5" }) P(Play.Run("click " + c, "wait 0.7"));
-        P(Play.Run("ui FarmUI TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed"));
-        foreach (var c in new[] { "-9 -0.5" }) P(Play.Run("click " + c, "wait 0.7"));
-        P(Play.Run("key DevMenu", "set TrapTypeInput 0", "type TrapAmountInput 8", "ui DevMenu AddToBag", "key DevMenu"));
-        P(Play.Run("ui FarmUI ToggleTinkering", "show FarmUI"));
-        P(Play.Run("ui TrapButton(Clone)#0 SelectTrap"));
-        foreach (var c in new[] { "-10.5 -2", "-9 -2", "-7.5 -2" }) P(Play.Run("click " + c, "wait 0.7"));
-        P("traps: " + string.Join(",", EngineHost.All<Trap>().Select(t => t.name + t.transform.position)));
-        P(Play.Run("ui FarmUI SkipDay"));
-        for (int k = 0; k < 60; k++)
+        NewLoggedFarm("Clover", 1);
+        InDataFolder(() =>
         {
-            P(Play.Run("wait 1").Trim());
-            string cs = string.Join(" ", EngineHost.All<Critter>().Select(c => c.CritterType + "@" + c.Position + "h" + c.Hunger));
-            P("t" + k + " " + DayCycleManager.Instance.TimeOfDay.ToString("F2") + " rem=" + CrittersManager.Instance.RemainingCritters + " stress=" + Play.Plot(4,1).StressLevel + " " + cs);
+            Random.InitState(3);
+            OnPlots("ToggleTillEarth", null, "-9 -2");
+            OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -2");
+            OnPlots("ToggleWaterCrop", null, "-9 -2");
+            Assert.True(Inventory.Energy < Constants.DAILY_ENERGY);
+            Assert.Equal(0, Play.Plot(4, 0).GrowthLevel);
+
+            Play.Run("ui FarmUI SkipDay", "wait 1");
+            Assert.False(DayCycleManager.Instance.IsDay);
+            Assert.Contains("Remaining Critters: 5", Play.Show("FarmUI"));
+            Assert.False(PlayerController.Instance.gameObject.activeSelf);   // walked into the house
+
+            Play.Run("ui FarmUI SkipDay");                                   // at night: SpeedToDay
+            UntilDawn(30);
+            string hud = Play.Show("FarmUI");
+            Assert.Contains("ConfirmDayText", hud);
+            Play.Run("ui FarmUI GetDayConfirmation");
+
+            hud = Play.Show("FarmUI/HUD");
+            Assert.Contains("DayText: 2", hud);                              // CurrentDay 1, shown 1-based
+            Assert.Contains("EnergySlider: " + Constants.DAILY_ENERGY, hud);
+            Assert.Equal(Constants.FAVORED_SEASON_GROWTH, Play.Plot(4, 0).GrowthLevel);   // a radish, in spring
+            Assert.True(PlayerController.Instance.gameObject.activeSelf);
+            Assert.Empty(EngineHost.All<Critter>());
+
+            string log = File.ReadAllText(Path.Combine("Logs", "Clover.txt"));
+            Assert.Contains("Day: 0, PLANT_SEED", log);
+            Assert.Contains("Day: 0, CROP_WATERED", log);
+            Assert.Contains("Day: 0, CRITTER_SPAWNED", log);
+            Assert.Contains("Day: 1, WEED_GROWN", log);
+        });
+        Play.NoErrors();
+
+        // The slot's save, as the main menu of a new run shows it, then loaded.
+        Game.Boot(Play.DataPath);
+        Play.Run("ui MainMenu ToggleLoadGame");
+        Assert.Contains("DayText: Day: 2", Play.Show("SaveSlotButton(Clone)#0"));
+        Play.Run("ui SaveSlotButton#0 Interact", "wait 0.2", "ui FarmUI GetDayConfirmation");
+        Assert.Equal(1, DayCycleManager.Instance.CurrentDay);
+        Assert.Equal(Constants.FAVORED_SEASON_GROWTH, Play.Plot(4, 0).GrowthLevel);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void ANight_CrittersComeFromTheLanesChewCropsAndAFlingTrapThrowsOneOut()
+    {
+        NewLoggedFarm("Burrow", 3);
+        InDataFolder(() =>
+        {
+            Random.InitState(1);
+            OnPlots("ToggleTillEarth", null, Row0.Concat(Row1).ToArray());
+            OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);
+            Dev("set TrapTypeInput 0", "type TrapAmountInput 3", "ui DevMenu AddToBag",
+                "type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
+            OnPlots("ToggleTinkering", "ui TrapButton(Clone)#0 SelectTrap", Row0);
+            Assert.Equal(Enums.TRAPS.Fling, Play.Plot(4, 0).Trap);
+
+            Play.Run("ui FarmUI SkipDay", "wait 0.5");
+            Assert.Contains("Remaining Critters: 10", Play.Show("CritterText"));
+            int last = 10;
+            int lane = Constants.FARM_LENGTH + 1, top = Constants.FARM_WIDTH + 1;
+            int fromLane = 0;
+            HashSet<Critter> seen = new HashSet<Critter>();
+            UntilDawn(120, () =>
+            {
+                if (DayCycleManager.Instance.IsDay)
+                {
+                    return;
+                }
+                int remaining = int.Parse(Play.Show("CritterText").Split(':').Last().Trim());
+                Assert.True(remaining <= last, "the count went up");
+                last = remaining;
+                foreach (Critter c in EngineHost.All<Critter>().Where(c => seen.Add(c)))
+                {
+                    if (c.Position.x == 0 || c.Position.y == 0 || c.Position.x == lane || c.Position.y == top)
+                    {
+                        fromLane++;
+                    }
+                }
+                if (remaining == 0)
+                {
+                    Play.Run("ui FarmUI SkipDay");
+                }
+            });
+            Assert.Equal(0, last);
+            Assert.True(fromLane > 0, "no critter came in from the lane");
+            Assert.Empty(EngineHost.All<Critter>());
+            Assert.Contains("Critters ate a Radish.", Play.Out.ToString());
+
+            string log = File.ReadAllText(Path.Combine("Logs", "Burrow.txt"));
+            Assert.Contains("CROP_DEATH", log);
+            Assert.Contains(log.Split('\n'), l => l.Contains("TRAP_TRIGGERED") && l.Contains("Fling") && l.Contains("Fled: TRUE"));
+        });
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void DawnAtTheYearsEnd_CountsSpringOfYearTwoForTheHudAndTheCrops()
+    {
+        Play.NewFarm();
+        Random.InitState(5);
+        OnPlots("ToggleTillEarth", null, "-9 -2");
+        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -2");   // a radish: spring and autumn
+        Dev("type DayInput 21", "set SeasonInput 3", "type YearInput 1", "ui DevMenu SetDate");
+        Assert.Contains("SeasonText: Winter", Play.Show("FarmUI/HUD"));
+
+        Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay");
+        UntilDawn(30);
+        Play.Run("ui FarmUI GetDayConfirmation");
+
+        string hud = Play.Show("FarmUI/HUD");
+        Assert.Contains("DayText: 1", hud);
+        Assert.Contains("SeasonText: Spring", hud);
+        Assert.Contains("YearText: 2", hud);
+        Assert.Equal(Enums.SEASON.Spring, DayCycleManager.Instance.CurrentSeason);
+        // It grew by the favoured season's step: the crops count the same season as the HUD.
+        Assert.Equal(Constants.FAVORED_SEASON_GROWTH, Play.Plot(4, 0).GrowthLevel);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void Nightfall_FreesCellsLeftHeldAtDawnAndLetsInOnlyCrittersWhoseFlagIsSet()
+    {
+        Play.NewFarm();
+        Random.InitState(2);
+        OnPlots("ToggleTillEarth", null, Row1);
+        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);          // radishes set no flag
+        Dev("type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
+
+        // A short night (sped up at once): critters are still out when the day breaks.
+        HashSet<Enums.CRITTERS> firstNight = new HashSet<Enums.CRITTERS>();
+        Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay");
+        UntilDawn(30, () => firstNight.UnionWith(EngineHost.All<Critter>().Select(c => c.CritterType)));
+        Assert.Subset(new HashSet<Enums.CRITTERS> { Enums.CRITTERS.Rat, Enums.CRITTERS.Slug }, firstNight);
+        Play.Run("ui FarmUI GetDayConfirmation");
+        Assert.Empty(EngineHost.All<Critter>());
+        Assert.Contains(CrittersManager.Instance.Farm.Cast<FarmCell>(), c => c.occupied);    // left by the removed critters
+
+        // A carrot sets the rabbits' and squirrels' flags.
+        Dev("set SeedTypeInput " + ((int)Enums.CROPS.Carrot - 1), "type SeedAmountInput 1", "ui DevMenu AddToBag");
+        OnPlots("ToggleTillEarth", null, "-9 -2");
+        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#4 SelectSeed", "-9 -2");
+        Assert.Equal(Enums.CROPS.Carrot, Play.Plot(4, 0).CropType);
+
+        // Nightfall: no cell is held but by a critter of this night.
+        Play.Run("ui FarmUI SkipDay");
+        FarmCell[,] farm = CrittersManager.Instance.Farm;
+        for (int i = 0; i < farm.GetLength(0); i++)
+        {
+            for (int j = 0; j < farm.GetLength(1); j++)
+            {
+                Assert.True(!farm[i, j].occupied || CrittersManager.Instance.GetCritterInPlot(new Vector2Int(i - 1, j - 1)) != null,
+                    "cell (" + i + ", " + j + ") still held at nightfall");
+            }
         }
-        P(Play.Run("ui FarmUI SkipDay", "wait 30", "show FarmUI"));
-        P(string.Join("\n", EngineHost.Errors.Select(e => e.ToString())));
+
+        HashSet<Enums.CRITTERS> secondNight = new HashSet<Enums.CRITTERS>();
+        for (int k = 0; k < 12; k++)
+        {
+            Play.Run("wait 1");
+            secondNight.UnionWith(EngineHost.All<Critter>().Select(c => c.CritterType));
+        }
+        Assert.True(secondNight.Contains(Enums.CRITTERS.Rabbit) || secondNight.Contains(Enums.CRITTERS.Squirrel));
+        Assert.DoesNotContain(Enums.CRITTERS.Crow, secondNight);
+        Assert.DoesNotContain(Enums.CRITTERS.Gopher, secondNight);
+        Play.NoErrors();
     }
 }

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space { World, Self }
+
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTransform;
@@ -81,6 +83,7 @@ namespace UnityEngine
 
         // Space.Self: moves along the object's own axes.
         public void Translate(Vector3 translation) { position += TransformDirection(translation); }
+        public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }
 
         public void LookAt(Vector3 worldPosition)
         {

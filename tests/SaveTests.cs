@@ -1,0 +1,108 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J3 load a farm, J4 delete a save, and the main menu's error line after a failed load.
+/// "Start again" is the start program's own boot on the same persistentDataPath.
+/// </summary>
+public class SaveTests
+{
+    // Back to the main menu as a new run of the program on the same data.
+    static void Restart()
+    {
+        Game.Boot(Play.DataPath);
+    }
+
+    [Fact]
+    public void SaveAtDawn_QuitAndLoad_BringsTheFarmBack()
+    {
+        Random.InitState(5);
+        Play.NewFarm("Clover", 2);
+        // $25 and a sale of 4 Good lettuces ($9 x 4 x 1.25 = $45) from the dev menu, a Whirl trap on
+        // plot (5,0), a radish on plot (4,0).
+        Play.Run("key DevMenu", "wait 0.1", "type MoneyInput 25", "set HarvestTypeInput 2", "set HarvestQualityInput 3",
+            "type HarvestAmountInput 4", "type CritterCountInput 0", "ui DevMenu AddToBag",
+            "ui DevMenu ChangeCritterCount", "key DevMenu", "wait 0.1", "ui FarmUI ToggleWeeding");
+        Play.ClickPlot(5, 0);
+        Play.Run("wait 1");
+        Play.ClickPlot(4, 0);
+        Play.Run("wait 1", "ui FarmUI ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap");
+        Play.ClickPlot(5, 0);
+        Play.Run("wait 1", "ui FarmUI ToggleTillEarth");
+        Play.ClickPlot(4, 0);
+        Play.Run("wait 1", "ui FarmUI TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed");
+        Play.ClickPlot(4, 0);
+        Play.Run("wait 1");
+        Assert.Equal(Enums.TRAPS.Whirl, Play.Plot(5, 0).Trap);
+        Assert.Equal(Enums.CROPS.Radish, Play.Plot(4, 0).CropType);
+
+        // The dawn saves.
+        Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay", "wait 60");
+        Assert.Contains("SAVED!", Play.Show("FarmUI"));
+
+        Restart();
+        Play.Run("ui MainMenu ToggleLoadGame");
+        string slot = Play.Show("SaveSlotButton(Clone)#0");
+        Assert.Contains("FarmName: Clover", slot);
+        Assert.Contains("DayText: Day: 2", slot);
+        Assert.Contains("MoneyText: $370", slot);
+        Play.Run("ui SaveSlotButton#0 Interact", "wait 0.2", "ui FarmUI GetDayConfirmation");
+
+        Assert.NotNull(FarmPlotManager.Instance);
+        Assert.Equal(1, DayCycleManager.Instance.CurrentDay);
+        Assert.True(DayCycleManager.Instance.IsDay);
+        string hud = Play.Show("FarmUI");
+        Assert.Contains("MoneyText: $370", hud);
+        Assert.Contains("DayText: 2", hud);
+        Assert.True(Play.Plot(4, 0).isPlanted);
+        Assert.Equal(Enums.CROPS.Radish, Play.Plot(4, 0).CropType);
+        Assert.Equal(Enums.TRAPS.Whirl, Play.Plot(5, 0).Trap);
+        HarvestLedgerEntry sale = Inventory.HarvestLedger.Single();
+        Assert.Equal(Enums.CROPS.Lettuce, sale.CropType);
+        Assert.Equal(Enums.QUALITY_LEVEL.Good, sale.Quality);
+        Assert.Equal(4, sale.Quantity);
+        Assert.Equal(45, sale.SellPrice);
+        Assert.Equal(2, Inventory.TrapInventory.Single(t => t.TrapType == Enums.TRAPS.Whirl && t.UpgradeLevel == 0).Count);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void DeleteASave_RemovesTheSlotFolderAndEmptiesTheSlot()
+    {
+        Play.NewFarm("Clover");
+        string slotFolder = Path.Combine(Play.DataPath, "SaveSlot0");
+        Assert.True(File.Exists(Path.Combine(slotFolder, "FarmData.dat")));
+
+        Restart();
+        Play.Run("ui MainMenu ToggleLoadGame", "ui SaveSlotButton#0 Delete");
+        Assert.Contains("Delete this farm?", Play.Show("ConfirmDeleteUI"));
+        Play.Run("ui SaveSlotsMenu DeleteSave true");
+        Assert.False(Directory.Exists(slotFolder));
+        Assert.Contains("NewFarmText: EMPTY SLOT", Play.Show("SaveSlotButton(Clone)#0"));
+
+        // The slot stays empty in the next run (SaveInfo.dat was rewritten).
+        Restart();
+        Play.Run("ui MainMenu ToggleLoadGame");
+        Assert.Contains("NewFarmText: EMPTY SLOT", Play.Show("SaveSlotButton(Clone)#0"));
+        Assert.Contains("is not interactable", Play.Run("ui SaveSlotButton#0 Interact"));
+        Play.NoErrors();
+    }
+
+    /// <summary>A save that cannot be read sends the player back to the main menu with the error line.</summary>
+    [Fact]
+    public void LoadingACorruptSave_ShowsTheErrorLineOnTheMainMenu()
+    {
+        Play.NewFarm("Clover");
+        File.WriteAllText(Path.Combine(Play.DataPath, "SaveSlot0", "FarmData.dat"), "not a save");
+
+        Restart();
+        string output = Play.Run("ui MainMenu ToggleLoadGame", "ui SaveSlotButton#0 Interact", "wait 0.2");
+        Assert.Contains("Farm load error", output);
+        Assert.Null(FarmPlotManager.Instance);
+        Assert.NotNull(MainMenuController.Instance);
+        Assert.Contains("ErrorText: An error occured. Could not load save slot.", Play.Show("MainMenu"));
+        Play.NoErrors();
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests
+{
+    static float MenuMusicVolume()
+    {
+        return Commands.FindObject("MenuMusic").GetComponent<AudioSource>().volume;
+    }
+
+    [Fact]
+    public void SettingsApplied_SetTheVolumes_AreKept_AndReadBackWhenStartedAgain()
+    {
+        Play.Boot();
+        // Nothing saved yet: full volume and a 12-hour clock.
+        Assert.Equal(1f, MenuMusicVolume());
+        Play.Run("ui MainMenu ToggleSettings", "set MasterSlider 0.5", "set MusicSlider 0.4", "set MilitaryTimeToggle on",
+            "ui SettingsMenu ApplySettings");
+        Assert.Contains("Confirmation: Settings Updated", Play.Show("SettingsMenu"));
+        Assert.Equal(0.2f, MenuMusicVolume(), 4);
+
+        // Started again on the same data folder.
+        Game.Boot(Play.DataPath);
+        Assert.Equal(0.2f, MenuMusicVolume(), 4);
+        Play.Run("ui MainMenu ToggleSettings");
+        string panel = Play.Show("SettingsMenu");
+        Assert.Contains("MasterSlider: 0.5", panel);
+        Assert.Contains("MusicSlider: 0.4", panel);
+        Assert.Contains("EffectsSlider: 1", panel);
+        Assert.Contains("MilitaryTimeToggle: on", panel);
+
+        // The farm's clock in 24-hour form, and its players at the kept volumes.
+        Play.Run("ui MainMenu ToggleSettings", "ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField Clover",
+            "ui MainMenu SelectDifficulty 1", "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation", "wait 65");
+        Assert.Matches(@"TimeText: 13:\d\d$", Play.Show("TimeText"));
+        Assert.Equal(0.2f, Commands.FindObject("MusicPlayer").GetComponent<AudioSource>().volume, 4);
+        Assert.Equal(0.5f, Commands.FindObject("SoundEffectManager").GetComponent<AudioSource>().volume, 4);
+        Play.NoErrors();
+    }
+}
