@@ -32,7 +32,7 @@ public static class FarmScene
     public static readonly Vector3 SuckCannisterPosition = new Vector3(-6f, 0f, -7.5f);
     /// <summary>The middle of the plot grid (critters are flung away from it).</summary>
     public static readonly Vector3 FarmCentre = new Vector3(-6.75f, 0f, 10.75f);
-    public static readonly Vector3 CameraOffset = new Vector3(0f, 12f, -7f);
+    public static readonly Vector3 CameraOffset = new Vector3(0f, 10f, -10f);
 
     const float Step = 1.5f;
 
@@ -248,7 +248,7 @@ public static class FarmScene
         GameObject cam = Obj("Main Camera");
         cam.tag = "MainCamera";
         cam.transform.position = PlayerStart + CameraOffset;
-        cam.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
+        cam.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
         Camera camera = Add<Camera>(cam);
         camera.fieldOfView = 40f;
         FreeCam free = Add<FreeCam>(cam);

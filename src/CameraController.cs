@@ -14,6 +14,7 @@ public class CameraController : MonoBehaviour
     private FreeCam freeCam;
     private Critter followedCritter;
     private Vector3 offset;
+    private bool isOverhead;
 
     public static CameraController Instance
     {
@@ -113,6 +114,19 @@ public class CameraController : MonoBehaviour
         }
 
         UpdateFreeCam();
+    }
+
+    /// <summary>
+    /// Toggles the overhead view: the camera pitches down by CAMERA_ANGLE_CHANGE and swings over
+    /// its target, and the player's Move keys take the camera's up axis as forward.
+    /// </summary>
+    public void SwitchPerspective()
+    {
+        isOverhead = !isOverhead;
+        Quaternion turn = Quaternion.Euler(isOverhead ? Constants.CAMERA_ANGLE_CHANGE : -Constants.CAMERA_ANGLE_CHANGE, 0f, 0f);
+        camera.transform.rotation = turn * camera.transform.rotation;
+        offset = turn * offset;
+        PlayerController.Instance.SwitchPerspective();
     }
 
     /// <summary>

@@ -213,7 +213,8 @@ public class FarmYardManager : MonoBehaviour
 
     private void CheckAnimal(string key, int value)
     {
-
+        // The owned-count keys are "<Animal>sOwned", as the dev menu's ToggleAnimal sets them.
+        EnableAnimal((Enums.FARM_ANIMAL)System.Enum.Parse(typeof(Enums.FARM_ANIMAL), key.Substring(0, key.Length - "sOwned".Length)));
     }
 
     private void CheckWater(string key, int value)

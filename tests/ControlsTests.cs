@@ -136,4 +136,19 @@ public class ControlsTests
         Assert.Equal(walked.y + FarmScene.CameraOffset.y, CameraPosition.y, 3);
         Play.NoErrors();
     }
+
+    // The overhead view looks straight down on the player, and Move forward still walks up the
+    // screen (the camera's up axis).
+    [Fact]
+    public void OverheadView_LooksStraightDown_AndMoveForwardStillWalks()
+    {
+        Play.NewFarm();
+        Play.Run("ui \"Main Camera\" SwitchPerspective", "wait 2");
+        Vector3 player = PlayerController.Instance.transform.position;
+        Assert.True(Vector3.Distance(CameraController.Instance.Camera.transform.forward, Vector3.down) < 0.01f);
+        Assert.True(Mathf.Abs(CameraPosition.x - player.x) < 0.1f && Mathf.Abs(CameraPosition.z - player.z) < 0.1f, "camera at " + CameraPosition);
+        Play.Run("key Move 0 1 1", "wait 1.5");
+        Assert.InRange(PlayerController.Instance.transform.position.z - player.z, 4f, 6f);
+        Play.NoErrors();
+    }
 }

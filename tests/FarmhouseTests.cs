@@ -145,4 +145,19 @@ public class FarmhouseTests
         }
         return count;
     }
+
+    // A general entry sets its flag, and the farm yard shows what it unlocks: a bought cat comes
+    // into the yard, the bench stands ready.
+    [Fact]
+    public void GeneralEntries_SetTheirFlags_AndTheYardShowsThem()
+    {
+        Play.NewFarm();
+        Play.Run("key FarmHouse", "wait 0.1", "ui Catalogue JumpToCategory 5", "ui GeneralEntry0 Purchase", "ui Catalogue ConfirmOrder true", "wait 0.1");
+        Assert.Equal(1, FarmFlags.GetFlag("CatsOwned"));
+        Assert.NotNull(GameObject.Find("Cat0"));
+        Assert.Null(GameObject.Find("Cat1"));
+        Play.Run("ui Catalogue JumpToCategory 4", "ui GeneralEntry0 Purchase", "ui Catalogue ConfirmOrder true", "wait 0.1");
+        Assert.NotNull(GameObject.Find("Bench"));
+        Play.NoErrors();
+    }
 }

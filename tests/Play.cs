@@ -35,14 +35,10 @@ public static class Play
     }
 
     /// <summary>A new farm in slot 0, made from the main menu, with the day-start panel confirmed.</summary>
-    public static void NewFarm(string name = "Clover", int difficulty = 1, bool logFarm = false)
+    public static void NewFarm(string name = "Clover", int difficulty = 1)
     {
         Boot();
         Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField " + name, "ui MainMenu ValidateStart");
-        if (logFarm)
-        {
-            Run("ui MainMenu ToggleFarmLog");
-        }
         Run("ui MainMenu SelectDifficulty " + difficulty, "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation");
         Assert.NotNull(FarmPlotManager.Instance);
     }
