@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (the host): helpers the scene builders use to make objects and set serialized fields.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (the host): the input device and the commands read from standard input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (the host): the farm scene (build index 1), as the Unity editor's scene file would hold it.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

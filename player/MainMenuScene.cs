@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (the host): the main menu scene (build index 0), as the Unity editor's scene file would hold it.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

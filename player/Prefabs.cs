@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (the host): the farm's prefabs, as the Unity editor's prefab assets would hold them.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity player (the host): the start program that boots the game and runs its frames.
 using System;
 using System.IO;
 using System.Reflection;
