@@ -107,6 +107,7 @@ public class PauseMenuController : MonoBehaviour
         HelpMenu.SetActive(false);
         ConfirmationPanel.SetActive(false);
 
+        SettingsMenu.GetComponent<SettingsMenu>().SetValues();
         SettingsMenu.SetActive(!SettingsMenu.activeSelf);
         MainPanel.SetActive(!SettingsMenu.activeSelf);
     }

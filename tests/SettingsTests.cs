@@ -35,6 +35,11 @@ public class SettingsTests
         Assert.Matches(@"TimeText: 13:\d\d$", Play.Show("TimeText"));
         Assert.Equal(0.2f, Commands.FindObject("MusicPlayer").GetComponent<AudioSource>().volume, 4);
         Assert.Equal(0.5f, Commands.FindObject("SoundEffectManager").GetComponent<AudioSource>().volume, 4);
+
+        // The pause menu's settings panel shows the kept settings too.
+        Play.Run("ui FarmUI OpenPauseMenu", "ui PauseMenu ToggleSettings");
+        Assert.Contains("MasterSlider: 0.5", Play.Show("PauseMenu"));
+        Assert.Contains("MilitaryTimeToggle: on", Play.Show("PauseMenu"));
         Play.NoErrors();
     }
 }
