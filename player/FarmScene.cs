@@ -80,6 +80,11 @@ public static class FarmScene
         {
             return ChildButton((GameObject)global::Build.Get(ui, "HUD"), "SkipDayButton");
         });
+        Commands.EventSource<CameraController>("SwitchPerspective", delegate(CameraController c)
+        {
+            return ChildButton((GameObject)global::Build.Get(FarmUIManager.Instance, "HUD"), "PerspectiveButton");
+        });
+        Commands.EventSource<FarmUpgradeButton>("ShowInfo", delegate(FarmUpgradeButton b) { return b.GetComponent<Button>(); });
         Commands.EventSource<FarmUIManager>("ToggleShop", delegate(FarmUIManager ui)
         {
             return ChildButton((GameObject)global::Build.Get(ui, "HUD"), "ShopButton");
@@ -487,6 +492,7 @@ public static class FarmScene
         ActionButton(buttons, "repair", "Repair", actionNormal);
         ActionButton(buttons, "fence", "Fence", actionNormal);
         Button(hud, "SkipDayButton");
+        Button(hud, "PerspectiveButton");
         Button(hud, "ShopButton");
         Button(hud, "PauseButton");
 
@@ -846,7 +852,9 @@ public static class FarmScene
             Button b = Button(cat.transform, flags[i] + "Button");
             FarmUpgradeButton upgrade = Add<FarmUpgradeButton>(b.gameObject);
             Set(upgrade, "flag", flags[i]);
-            Set(upgrade, "strings", new[] { names[i], "" });
+            EntryRef entry = EntriesList.GetEntry(flags[i]);
+            Set(upgrade, "strings", new[] { names[i], entry != null ? entry.Description : "" });
+            Set(upgrade, "menu", menu);
             Set(upgrade, "icon", Asset<Sprite>(flags[i] + "_Icon"));
             buttons.Add(upgrade);
         }

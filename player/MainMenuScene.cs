@@ -63,6 +63,8 @@ public static class MainMenuScene
         AudioSource musicSource = global::Build.Add<AudioSource>(music);
         musicSource.clip = global::Build.Asset<AudioClip>("MenuTheme");
         musicSource.loop = true;
+        // Play On Awake is ticked on this source only: the menu music starts with the scene.
+        musicSource.Play();
         AudioPlayer musicPlayer = global::Build.Add<AudioPlayer>(music);
         global::Build.Set(musicPlayer, "isMusic", true);
 

@@ -113,12 +113,12 @@ public class Critter : MonoBehaviour {
 					trapPlayer.Play();
 					break;
 				case Enums.TRAPS.Whirl:
-					ai.ExitFarm();
+					yield return ai.ExitFarm();
 					break;
 			}
 
-			// This runs only after the switch; Whirl's exit coroutine is started but not waited
-			// on.
+			// This runs after the switch; for Whirl, after the exit coroutine has walked the
+			// critter out and removed it.
 			CrittersManager.Instance.Farm[ai.Position.x, Position.y].occupied = false;
 			CrittersManager.Instance.RemoveCritter(this);
 

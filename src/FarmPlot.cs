@@ -714,6 +714,9 @@ public class FarmPlot : MonoBehaviour
         // Trap prefabs are stored without a None slot, so the enum value is shifted down by one.
         // LoadTrap uses the same offset on the saved id.
         trap = Instantiate(CrittersManager.Instance.Trap[(int)GameManager.Instance.SelectedTrap.TrapType - 1]);
+        // The trap takes the selected stack's level first, so Initialize reads that level's stats
+        // and fills its oil and parts.
+        trap.LoadTrap(GameManager.Instance.SelectedTrap.UpgradeLevel, 0, 0);
         trap.Initialize(this);
         trap.transform.position = transform.position;
         trap.transform.SetParent(transform);

@@ -66,7 +66,14 @@ public class FarmUpgradesMenu : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Shows the side panel with the upgrade's name (first string), description (second) and icon.
+    /// </summary>
     public void SetPanelValues(List<string> strings, Sprite icon)
     {
+        sidePanel.SetActive(true);
+        upgradeName.text = strings[0];
+        upgradeDesc.text = strings[1];
+        upgradeSprite.sprite = icon;
     }
 }

@@ -51,9 +51,13 @@ public class FarmYardManager : MonoBehaviour
 
     private void Start()
     {
-        // Runs the same bench check a purchase would, so a bench bought in an earlier session is
-        // shown again on load.
+        // Runs the same bench and animal checks a purchase would, so a bench or animals bought in
+        // an earlier session are shown again on load.
         CheckFarmyard("Bench_Purchased", FarmFlags.GetFlag("Bench_Purchased"));
+        foreach (Enums.FARM_ANIMAL animal in System.Enum.GetValues(typeof(Enums.FARM_ANIMAL)))
+        {
+            EnableAnimal(animal);
+        }
         // The crate is only switched on here, never off; a null order list counts as no order.
         if (Inventory.Order != null && Inventory.Order.Count > 0)
         {

@@ -367,9 +367,9 @@ public class GameManager : MonoBehaviour
         {
             case Enums.ACTIONS.Tilling:
                 {
-                    if (plot.isTilled)
+                    if (!plot.isTilled)
                     {
-                        // Tilling a weedy tilled plot also pays the weeding cost, for example a
+                        // Tilling a weedy untilled plot also pays the weeding cost, for example a
                         // tilling cost of 5 plus a weeding cost of 3 needs 8 energy.
                         if (plot.hasWeeds)
                         {
@@ -380,7 +380,7 @@ public class GameManager : MonoBehaviour
                         }
                         
                     }
-                    // Untilled plots use the separate untilling cost.
+                    // Tilled plots are untilled, at the separate untilling cost.
                     return Inventory.Energy >= Constants.UNTILLING_ENERGY;
                 }
             case Enums.ACTIONS.Planting:

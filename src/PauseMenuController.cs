@@ -67,6 +67,11 @@ public class PauseMenuController : MonoBehaviour
             SettingsMenu.SetActive(false);
             MainPanel.SetActive(true);
         }
+        else if (HelpMenu.activeSelf)
+        {
+            HelpMenu.SetActive(false);
+            MainPanel.SetActive(true);
+        }
         else
         {
             isOpen = !isOpen;

@@ -37,7 +37,7 @@ namespace UnityEngine
         }
 
         // One frame: input, Awake/OnEnable/Start/Update, coroutines, LateUpdate, navigation, bodies,
-        // animators, triggers, end of input, destroys, then a pending scene load.
+        // animators, Starts of scripts enabled since, triggers, end of input, destroys, then a pending scene load.
         public static void Frame() { Frame(null); }
 
         // uiEvents run after the scripts' updates, as the EventSystem's events do inside a frame,
@@ -56,6 +56,7 @@ namespace UnityEngine
             UnityEngine.AI.NavMeshAgent.StepAll(dt);
             Rigidbody.StepAll(dt);
             Animator.StepAll(dt);
+            Lifecycle.RunStarts();
             Physics.StepTriggers();
             Input.EndFrame(Time.unscaledDeltaTime);
             Lifecycle.FlushDestroys();

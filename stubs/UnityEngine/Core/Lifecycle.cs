@@ -533,19 +533,25 @@ namespace UnityEngine
 
         internal static void RunUpdates()
         {
+            RunStarts();
+            foreach (MonoBehaviour mb in SceneBehaviours())
+            {
+                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, MessagesOf(mb.GetType()).Update);
+            }
+        }
+
+        // Start of each awake, enabled script not yet started: before its first Update, and before the
+        // physics step that reports its triggers.
+        internal static void RunStarts()
+        {
             if (sweepNeeded) SweepPending();
-            List<MonoBehaviour> behaviours = SceneBehaviours();
-            foreach (MonoBehaviour mb in behaviours)
+            foreach (MonoBehaviour mb in SceneBehaviours())
             {
                 if (!mb.started && mb.awakened && !mb.destroyed && mb.isActiveAndEnabled)
                 {
                     mb.started = true;
                     Call(mb, MessagesOf(mb.GetType()).Start);
                 }
-            }
-            foreach (MonoBehaviour mb in behaviours)
-            {
-                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, MessagesOf(mb.GetType()).Update);
             }
         }
 
