@@ -137,8 +137,8 @@ public class ControlsTests
         Play.NoErrors();
     }
 
-    // The overhead view looks straight down on the player, and Move forward still walks up the
-    // screen (the camera's up axis).
+    // The HUD's overhead-view button turns the camera to look straight down on the player, and
+    // Move forward still walks up the screen (the camera's up axis).
     [Fact]
     public void OverheadView_LooksStraightDown_AndMoveForwardStillWalks()
     {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class FarmhouseTests
@@ -158,6 +159,37 @@ public class FarmhouseTests
         Assert.Null(GameObject.Find("Cat1"));
         Play.Run("ui Catalogue JumpToCategory 4", "ui GeneralEntry0 Purchase", "ui Catalogue ConfirmOrder true", "wait 0.1");
         Assert.NotNull(GameObject.Find("Bench"));
+        Play.NoErrors();
+    }
+
+    // Issue 18: the upgrades tab shows the bench's upgrade as not owned (not interactable) until it
+    // is bought; then a click on it shows the Garden Bench in the side panel.
+    [Fact]
+    public void UpgradesTab_ShowsTheBenchOwnedOnceBought_AndItsClickFillsTheSidePanel()
+    {
+        Play.NewFarm();
+        Play.Run("key FarmHouse", "wait 0.1", "ui Farmhouse ShowUpgrades");
+        Assert.False(GameObject.Find("Bench_PurchasedButton").GetComponent<Button>().interactable);
+        Play.Run("ui Farmhouse ShowCatalogue", "ui Catalogue JumpToCategory 4", "ui GeneralEntry0 Purchase", "ui Catalogue ConfirmOrder true",
+            "ui Farmhouse ShowUpgrades", "ui Bench_PurchasedButton ShowInfo");
+        string panel = Play.Show("SidePanel");
+        Assert.Contains("UpgradeName: Garden Bench", panel);
+        Assert.Contains("UpgradeDesc: A wooden bench by the farmhouse.", panel);
+        Play.NoErrors();
+    }
+
+    // Issue 20: the bench bought while the farmer stands in its zone: Spacebar sits him down and
+    // energy rises by 1 every 2 s.
+    [Fact]
+    public void BenchBoughtWhileStandingInItsZone_SpacebarSits_AndEnergyRisesEveryTwoSeconds()
+    {
+        Play.NewFarm();
+        Inventory.Energy = 40;
+        Play.Run("key Move -1 0 0.8", "wait 1", "key FarmHouse", "wait 0.1", "ui Catalogue JumpToCategory 4", "ui GeneralEntry0 Purchase",
+            "ui Catalogue ConfirmOrder true", "key Escape", "wait 0.1", "key Spacebar", "wait 2");
+        int seated = Inventory.Energy;
+        Play.Run("wait 4");
+        Assert.Equal(seated + 2, Inventory.Energy);
         Play.NoErrors();
     }
 }

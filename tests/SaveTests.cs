@@ -20,10 +20,10 @@ public class SaveTests
     {
         Random.InitState(5);
         Play.NewFarm("Clover", 2);
-        // $25 and a sale of 4 Good lettuces ($9 x 4 x 1.25 = $45) from the dev menu, a Whirl trap on
-        // plot (5,0), a radish on plot (4,0).
+        // $25, a sale of 4 Good lettuces ($9 x 4 x 1.25 = $45) and a dog from the dev menu, a Whirl
+        // trap on plot (5,0), a radish on plot (4,0).
         Play.Run("key DevMenu", "wait 0.1", "type MoneyInput 25", "set HarvestTypeInput 2", "set HarvestQualityInput 3",
-            "type HarvestAmountInput 4", "type CritterCountInput 0", "ui DevMenu AddToBag",
+            "type HarvestAmountInput 4", "type CritterCountInput 0", "ui DevMenu AddToBag", "type DogInput 1", "ui DevMenu ToggleAnimal 1",
             "ui DevMenu ChangeCritterCount", "key DevMenu", "wait 0.1", "ui FarmUI ToggleWeeding");
         Play.ClickPlot(5, 0);
         Play.Run("wait 1");
@@ -65,6 +65,7 @@ public class SaveTests
         Assert.Equal(4, sale.Quantity);
         Assert.Equal(45, sale.SellPrice);
         Assert.Equal(2, Inventory.TrapInventory.Single(t => t.TrapType == Enums.TRAPS.Whirl && t.UpgradeLevel == 0).Count);
+        Assert.NotNull(GameObject.Find("Dog0"));
         Play.NoErrors();
     }
 
