@@ -69,9 +69,11 @@ public class MenuTests
         Play.Run("wait 0.5");
         Assert.Equal(clock, Clock());
 
-        Play.Run("ui PauseMenu ToggleMenu", "wait 0.5");
+        // Resume calls the pause button's OpenPauseMenu, which shows the HUD again.
+        Play.Run("ui FarmUI OpenPauseMenu", "wait 0.5");
         Assert.NotEqual(clock, Clock());
         Assert.False(Global.isPaused);
+        Assert.Contains("HUD/TimeText", Play.Show("FarmUI"));
 
         Play.Run("key Escape", "wait 0.1", "ui PauseMenu ReturnToMainMenu");
         Assert.Contains("ConfirmText: Are you sure you want to return to the main menu?", Play.Show("PauseMenu"));
