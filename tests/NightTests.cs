@@ -14,6 +14,7 @@ public class NightTests
 {
     static readonly string[] Row0 = { "-10.5 -2", "-9 -2", "-7.5 -2" };
     static readonly string[] Row1 = { "-10.5 -0.5", "-9 -0.5", "-7.5 -0.5" };
+    static readonly string[] Ring = { "-10.5 -2", "-9 -2", "-7.5 -2", "-10.5 -0.5", "-7.5 -0.5", "-10.5 1", "-9 1", "-7.5 1" };
 
     /// <summary>A new farm in slot 0, made from the main menu with the farm log toggle on.</summary>
     static void NewLoggedFarm(string name, int difficulty)
@@ -47,6 +48,21 @@ public class NightTests
         Play.Run("key DevMenu");
     }
 
+    /// <summary>Walks onto plot (4, 1), plants a radish there and rings it with 8 traps of the dev menu's
+    /// trap type (0 Fling, 1 Whirl, 2 Suck, 3 Scarecrow); sets the night's critter count.</summary>
+    static void RingedRadish(int trapType, int critters)
+    {
+        Play.Run("point -9 -0.5", "key Interact", "wait 1.5");
+        OnPlots("ToggleWeeding", null, Ring);
+        OnPlots("ToggleTillEarth", null, "-9 -0.5");
+        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -0.5");
+        Dev("set TrapTypeInput " + trapType, "type TrapAmountInput 8", "ui DevMenu AddToBag",
+            "type CritterCountInput " + critters, "ui DevMenu ChangeCritterCount");
+        OnPlots("ToggleTinkering", "ui TrapButton(Clone)#" + trapType + " SelectTrap", Ring);
+        Assert.True(Play.Plot(4, 1).isPlanted);
+        Assert.Equal((Enums.TRAPS)(trapType + 1), Play.Plot(4, 2).Trap);
+    }
+
     /// <summary>Runs second by second until dawn (at most maxSeconds), calling each() after every second.</summary>
     static void UntilDawn(float maxSeconds, Action each = null)
     {
@@ -59,6 +75,22 @@ public class NightTests
             }
         }
         Assert.True(DayCycleManager.Instance.IsDay, "no dawn after " + maxSeconds + " s");
+    }
+
+    /// <summary>UntilDawn(120), calling each() every second of night and speeding to dawn once no critter is left.</summary>
+    static void UntilAllGone(Action each)
+    {
+        UntilDawn(120, () =>
+        {
+            if (!DayCycleManager.Instance.IsDay)
+            {
+                each();
+                if (CrittersManager.Instance.RemainingCritters == 0)
+                {
+                    Play.Run("ui FarmUI SkipDay");
+                }
+            }
+        });
     }
 
     /// <summary>Runs body with the working directory (where Logs/ goes) in the test's data folder.</summary>
@@ -247,6 +279,118 @@ public class NightTests
         Assert.True(secondNight.Contains(Enums.CRITTERS.Rabbit) || secondNight.Contains(Enums.CRITTERS.Squirrel));
         Assert.DoesNotContain(Enums.CRITTERS.Crow, secondNight);
         Assert.DoesNotContain(Enums.CRITTERS.Gopher, secondNight);
+        Play.NoErrors();
+    }
+
+    // Issue 15: a critter that a Whirl trap makes flee walks out by ExitFarm, so it logs its CRITTER_LEAVE
+    // and is counted out once. With this seed the night's one rat flees at its first stun.
+    [Fact]
+    public void AWhirlTrapsFleeingCritter_WalksOutLogsItsLeaveAndIsCountedOutOnce()
+    {
+        Random.InitState(3);                                                     // before the farm's own rolls
+        NewLoggedFarm("Whirl", 3);
+        InDataFolder(() =>
+        {
+            RingedRadish(1, 1);
+
+            Play.Run("ui FarmUI SkipDay");
+            int last = 1;
+            UntilAllGone(() => last = CrittersManager.Instance.RemainingCritters);
+            Assert.Equal(0, last);
+
+            List<string> log = File.ReadAllLines(Path.Combine("Logs", "Whirl.txt")).ToList();
+            int fled = log.FindIndex(l => l.Contains("TRAP_TRIGGERED") && l.Contains("Whirl") && l.Contains("Fled: TRUE"));
+            Assert.True(fled >= 0, "no critter fled");
+            Assert.Single(log, l => l.Contains("CRITTER_SPAWNED"));
+            int leave = log.FindIndex(l => l.Contains("CRITTER_LEAVE"));
+            Assert.InRange(leave, 0, fled);
+            Assert.Single(log, l => l.Contains("CRITTER_LEAVE"));
+        });
+        Play.NoErrors();
+    }
+
+    // SkipDay by day jumps the clock to nightfall; by night it runs the clock six times faster, so
+    // the dawn comes well before a plain night's 120 s.
+    [Fact]
+    public void SkipDay_JumpsToNightfallByDay_AndRunsTheNightFasterToDawn()
+    {
+        Play.NewFarm();
+        Play.Run("wait 1");
+        Assert.Contains("TimeText: 7:06 AM", Play.Show("FarmUI/HUD"));
+
+        Play.Run("ui FarmUI SkipDay", "wait 0.1");
+        Assert.False(DayCycleManager.Instance.IsDay);
+        Assert.Contains("TimeText: 7:00 PM", Play.Show("FarmUI/HUD"));
+        Play.Run("wait 1");
+        Assert.Contains("TimeText: 7:06 PM", Play.Show("FarmUI/HUD"));
+
+        Play.Run("ui FarmUI SkipDay", "wait 1");
+        Assert.Contains("TimeText: 7:42 PM", Play.Show("FarmUI/HUD"));
+        UntilDawn(20);
+        Assert.Equal(1, DayCycleManager.Instance.CurrentDay);
+        Play.NoErrors();
+    }
+
+    // The Suck traps ringing a radish take every critter that comes to it into the cannister, whose
+    // count stops at its capacity (MaxCapacity at the cannister's level); once it is full, the
+    // critters left chew the radish.
+    [Fact]
+    public void SuckTrapsRingingACrop_FillTheCannisterUpToItsCapacity_ThenLetCrittersEat()
+    {
+        Random.InitState(3);
+        NewLoggedFarm("Suck", 3);
+        InDataFolder(() =>
+        {
+            int capacity = TrapsList.GetTrap(Enums.TRAPS.Suck).MaxCapacity[FarmFlags.GetFlag("Suck_Cannister_Level")];
+            RingedRadish(2, capacity + 2);
+
+            Play.Run("ui FarmUI SkipDay");
+            Assert.Contains("CountText: 0/" + capacity, Play.Show("SuckCannister"));
+            int sucked = 0;
+            float stress = 0;
+            UntilAllGone(() =>
+            {
+                int count = int.Parse(Play.Show("SuckCannister").Split(':').Last().Split('/')[0]);
+                Assert.InRange(count, sucked, capacity);
+                sucked = count;
+                stress = Play.Plot(4, 1).StressLevel;
+                Assert.True(sucked == capacity || stress == 0, "bitten while the cannister had room");
+            });
+            Assert.Equal(capacity, sucked);
+            Assert.True(stress > 0, "not bitten once the cannister was full");
+            string[] log = File.ReadAllLines(Path.Combine("Logs", "Suck.txt"));
+            Assert.Equal(capacity, log.Count(l => l.Contains("TRAP_TRIGGERED") && l.Contains("Suck")));
+        });
+        Play.NoErrors();
+    }
+
+    // Critters walk up to a radish ringed by scarecrows (each holds its plot's cell), find no cell
+    // beside it to chew from, and leave.
+    [Fact]
+    public void ARadishRingedByScarecrows_IsNotEaten_AndTheCrittersGiveUpAndLeave()
+    {
+        Random.InitState(3);
+        NewLoggedFarm("Scare", 3);
+        InDataFolder(() =>
+        {
+            RingedRadish(3, 5);
+
+            Play.Run("ui FarmUI SkipDay");
+            int closest = int.MaxValue;
+            UntilAllGone(() =>
+            {
+                Assert.Equal(0, Play.Plot(4, 1).StressLevel);
+                foreach (Critter c in EngineHost.All<Critter>())
+                {
+                    closest = Mathf.Min(closest, Mathf.Max(Mathf.Abs(c.Position.x - 5), Mathf.Abs(c.Position.y - 2)));
+                }
+            });
+            Assert.Equal(2, closest);                                   // cell (5, 2) is plot (4, 1): beside the ring, never in it
+            Assert.Equal(Enums.CROPS.Radish, Play.Plot(4, 1).CropType);
+            string[] log = File.ReadAllLines(Path.Combine("Logs", "Scare.txt"));
+            Assert.Equal(5, log.Count(l => l.Contains("CRITTER_LEAVE")));
+            Assert.DoesNotContain(log, l => l.Contains("CROP_DEATH"));
+        });
         Play.NoErrors();
     }
 }
