@@ -128,35 +128,28 @@ public class MenuTests
     [Fact]
     public void DevMenu_SetsTheDate_AddsMoneyAndSeeds_AndSetsTheNightsCritterCount()
     {
-        Play.Boot();
-        Play.Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField Dev", "set LogFarmToggle on",
-            "ui MainMenu ToggleFarmLog", "ui MainMenu SelectDifficulty 1", "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation");
-        string before = Directory.GetCurrentDirectory();
-        try
+        NightTests.NewLoggedFarm("Dev", 1);
+        Random.InitState(1);
+        int beans = Inventory.GetSeed(Enums.CROPS.GreenBean).Count;
+        Play.Dev("type DayInput 8", "set SeasonInput 2", "type YearInput 2", "ui DevMenu SetDate",
+            "type MoneyInput 50", "set SeedTypeInput " + ((int)Enums.CROPS.GreenBean - 1), "type SeedAmountInput 3", "ui DevMenu AddToBag",
+            "type CritterCountInput 2", "ui DevMenu ChangeCritterCount");
+
+        string hud = Play.Show("FarmUI/HUD");
+        Assert.Contains("DayText: 8", hud);
+        Assert.Contains("SeasonText: Autumn", hud);
+        Assert.Contains("YearText: 2", hud);
+        Assert.Contains("MoneyText: $350", hud);
+        Assert.Equal(beans + 3, Inventory.GetSeed(Enums.CROPS.GreenBean).Count);
+
+        string[] log = null;
+        NightTests.InDataFolder(delegate
         {
-            Directory.SetCurrentDirectory(Play.DataPath);
-            Random.InitState(1);
-            int beans = Inventory.GetSeed(Enums.CROPS.GreenBean).Count;
-            Play.Run("key DevMenu", "type DayInput 8", "set SeasonInput 2", "type YearInput 2", "ui DevMenu SetDate",
-                "type MoneyInput 50", "set SeedTypeInput " + ((int)Enums.CROPS.GreenBean - 1), "type SeedAmountInput 3", "ui DevMenu AddToBag",
-                "type CritterCountInput 2", "ui DevMenu ChangeCritterCount", "key DevMenu");
-
-            string hud = Play.Show("FarmUI/HUD");
-            Assert.Contains("DayText: 8", hud);
-            Assert.Contains("SeasonText: Autumn", hud);
-            Assert.Contains("YearText: 2", hud);
-            Assert.Contains("MoneyText: $350", hud);
-            Assert.Equal(beans + 3, Inventory.GetSeed(Enums.CROPS.GreenBean).Count);
-
             Play.Run("ui FarmUI SkipDay", "wait 1.5", "ui FarmUI SkipDay", "wait 20");
-            Assert.True(DayCycleManager.Instance.IsDay);
-            string[] log = File.ReadAllLines(Path.Combine("Logs", "Dev.txt"));
-            Assert.Equal(2, log.Count(l => l.Contains("CRITTER_SPAWNED")));
-        }
-        finally
-        {
-            Directory.SetCurrentDirectory(before);
-        }
+            log = File.ReadAllLines(Path.Combine("Logs", "Dev.txt"));
+        });
+        Assert.True(DayCycleManager.Instance.IsDay);
+        Assert.Equal(2, log.Count(l => l.Contains("CRITTER_SPAWNED")));
         Play.NoErrors();
     }
 }

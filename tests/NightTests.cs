@@ -17,7 +17,7 @@ public class NightTests
     static readonly string[] Ring = { "-10.5 -2", "-9 -2", "-7.5 -2", "-10.5 -0.5", "-7.5 -0.5", "-10.5 1", "-9 1", "-7.5 1" };
 
     /// <summary>A new farm in slot 0, made from the main menu with the farm log toggle on.</summary>
-    static void NewLoggedFarm(string name, int difficulty)
+    internal static void NewLoggedFarm(string name, int difficulty)
     {
         Play.Boot();
         Play.Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField " + name,
@@ -40,14 +40,6 @@ public class NightTests
         Play.Run("ui FarmUI " + tool);
     }
 
-    /// <summary>Dev menu: opens it, sets its inputs, presses a button, closes it.</summary>
-    static void Dev(params string[] lines)
-    {
-        Play.Run("key DevMenu");
-        Play.Run(lines);
-        Play.Run("key DevMenu");
-    }
-
     /// <summary>Walks onto plot (4, 1), plants a radish there and rings it with 8 traps of the dev menu's
     /// trap type (0 Fling, 1 Whirl, 2 Suck, 3 Scarecrow); sets the night's critter count.</summary>
     static void RingedRadish(int trapType, int critters)
@@ -56,7 +48,7 @@ public class NightTests
         OnPlots("ToggleWeeding", null, Ring);
         OnPlots("ToggleTillEarth", null, "-9 -0.5");
         OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -0.5");
-        Dev("set TrapTypeInput " + trapType, "type TrapAmountInput 8", "ui DevMenu AddToBag",
+        Play.Dev("set TrapTypeInput " + trapType, "type TrapAmountInput 8", "ui DevMenu AddToBag",
             "type CritterCountInput " + critters, "ui DevMenu ChangeCritterCount");
         OnPlots("ToggleTinkering", "ui TrapButton(Clone)#" + trapType + " SelectTrap", Ring);
         Assert.True(Play.Plot(4, 1).isPlanted);
@@ -94,7 +86,7 @@ public class NightTests
     }
 
     /// <summary>Runs body with the working directory (where Logs/ goes) in the test's data folder.</summary>
-    static void InDataFolder(Action body)
+    internal static void InDataFolder(Action body)
     {
         string before = Directory.GetCurrentDirectory();
         try
@@ -166,7 +158,7 @@ public class NightTests
             Random.InitState(1);
             OnPlots("ToggleTillEarth", null, Row0.Concat(Row1).ToArray());
             OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);
-            Dev("set TrapTypeInput 0", "type TrapAmountInput 3", "ui DevMenu AddToBag",
+            Play.Dev("set TrapTypeInput 0", "type TrapAmountInput 3", "ui DevMenu AddToBag",
                 "type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
             OnPlots("ToggleTinkering", "ui TrapButton(Clone)#0 SelectTrap", Row0);
             Assert.Equal(Enums.TRAPS.Fling, Play.Plot(4, 0).Trap);
@@ -217,7 +209,7 @@ public class NightTests
         Random.InitState(5);
         OnPlots("ToggleTillEarth", null, "-9 -2");
         OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -2");   // a radish: spring and autumn
-        Dev("type DayInput 21", "set SeasonInput 3", "type YearInput 1", "ui DevMenu SetDate");
+        Play.Dev("type DayInput 21", "set SeasonInput 3", "type YearInput 1", "ui DevMenu SetDate");
         Assert.Contains("SeasonText: Winter", Play.Show("FarmUI/HUD"));
 
         Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay");
@@ -241,7 +233,7 @@ public class NightTests
         Random.InitState(2);
         OnPlots("ToggleTillEarth", null, Row1);
         OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);          // radishes set no flag
-        Dev("type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
+        Play.Dev("type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
 
         // A short night (sped up at once): critters are still out when the day breaks.
         HashSet<Enums.CRITTERS> firstNight = new HashSet<Enums.CRITTERS>();
@@ -253,7 +245,7 @@ public class NightTests
         Assert.Contains(CrittersManager.Instance.Farm.Cast<FarmCell>(), c => c.occupied);    // left by the removed critters
 
         // A carrot sets the rabbits' and squirrels' flags.
-        Dev("set SeedTypeInput " + ((int)Enums.CROPS.Carrot - 1), "type SeedAmountInput 1", "ui DevMenu AddToBag");
+        Play.Dev("set SeedTypeInput " + ((int)Enums.CROPS.Carrot - 1), "type SeedAmountInput 1", "ui DevMenu AddToBag");
         OnPlots("ToggleTillEarth", null, "-9 -2");
         OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#4 SelectSeed", "-9 -2");
         Assert.Equal(Enums.CROPS.Carrot, Play.Plot(4, 0).CropType);

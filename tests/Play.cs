@@ -60,6 +60,14 @@ public static class Play
         return Run("click " + (1.5f * x - 15f) + " " + (1.5f * y - 2f));
     }
 
+    /// <summary>Dev menu: opens it, sets its inputs, presses a button, closes it.</summary>
+    public static void Dev(params string[] lines)
+    {
+        Run("key DevMenu");
+        Run(lines);
+        Run("key DevMenu");
+    }
+
     public static void NoErrors()
     {
         Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors.Select(e => e.ToString())));

@@ -3,14 +3,6 @@ using Xunit;
 /// <summary>The day's plot actions (till, water and refill, fertilize, weed) and the plot info panels.</summary>
 public class PlotTests
 {
-    /// <summary>Dev menu: opens it, sets its inputs, presses a button, closes it.</summary>
-    static void Dev(params string[] lines)
-    {
-        Play.Run("key DevMenu");
-        Play.Run(lines);
-        Play.Run("key DevMenu");
-    }
-
     // Issue 14: at 1 energy the tilling of an untilled plot (2) is refused, the untilling of a tilled one (1) is not.
     [Fact]
     public void TillingAtOneEnergy_IsRefusedTooTired_ButUntillingATilledPlotIsAllowed()
@@ -76,7 +68,7 @@ public class PlotTests
         Assert.Contains("Not enough fertilizer", Play.Show("FarmUI"));
         Assert.Equal(20, Play.Plot(4, 0).NitrogenLevel);
 
-        Dev("type NitInput 3", "ui DevMenu AddToBag");
+        Play.Dev("type NitInput 3", "ui DevMenu AddToBag");
         Play.ClickPlot(4, 0);
         Assert.Equal(25, Play.Plot(4, 0).NitrogenLevel);
         Assert.Equal(2, Inventory.NitFertilizer);
@@ -103,7 +95,7 @@ public class PlotTests
         Play.ClickPlot(4, 0);
         Play.Run("wait 0.7", "ui FarmUI TogglePlantCrop");
         Assert.True(Play.Plot(4, 0).isPlanted);
-        Dev("ui DevMenu GrowGrass");
+        Play.Dev("ui DevMenu GrowGrass");
         int energy = Inventory.Energy;
 
         Play.Run("ui FarmUI ToggleWeeding");

@@ -1,20 +1,10 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Traps (placing, night wear and repair, upgrade and pick-up) and fences, played from the start program's scenes.</summary>
 public class TrapTests
 {
-    /// <summary>Dev menu: opens it, sets its inputs, presses a button, closes it.</summary>
-    static void Dev(params string[] lines)
-    {
-        Play.Run("key DevMenu");
-        Play.Run(lines);
-        Play.Run("key DevMenu");
-    }
-
     /// <summary>Uses the action (with a seed or trap picked by pick) on the plots (x, y, x, y, ...), then turns it off.</summary>
     static void OnPlots(string action, string pick, params int[] xy)
     {
@@ -30,7 +20,7 @@ public class TrapTests
     /// <summary>Dev menu: pulls every weed (new farms start with some), then refills the energy that took.</summary>
     static void NoWeedsFullEnergy()
     {
-        Dev("ui DevMenu ClearWeeds", "ui DevMenu RefillEnergy");
+        Play.Dev("ui DevMenu ClearWeeds", "ui DevMenu RefillEnergy");
     }
 
     // Tinkering with the Whirl stack: a click on an untilled plot in reach sets the trap, the stack and
@@ -38,9 +28,7 @@ public class TrapTests
     [Fact]
     public void PlaceTrap_SetsItCountsTheStackDownAndLogsIt_AndACropRefusesIt()
     {
-        Play.Boot();
-        Play.Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField Clover", "set LogFarmToggle on",
-            "ui MainMenu ToggleFarmLog", "ui MainMenu SelectDifficulty 1", "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation");
+        NightTests.NewLoggedFarm("Clover", 1);
         NoWeedsFullEnergy();
         OnPlots("ToggleTillEarth", null, 4, 1);
         OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
@@ -56,8 +44,8 @@ public class TrapTests
         Assert.Equal(Enums.TRAPS.None, Play.Plot(4, 1).Trap);
         Assert.Equal(2, Inventory.GetTrap(Enums.TRAPS.Whirl, 0).Count);
 
-        object log = typeof(FarmLog).GetField("Log", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        List<string> lines = (List<string>)typeof(LogWriter).GetField("lines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(log);
+        string[] lines = null;
+        NightTests.InDataFolder(delegate { FarmLog.PushLog(); lines = System.IO.File.ReadAllLines("Logs/Clover.txt"); });
         Assert.Single(lines, l => l.Contains("TRAP_PLACED") && l.Contains("X: 4, Y: 0, Whirl, Level: 0"));
         Play.NoErrors();
     }
@@ -72,7 +60,7 @@ public class TrapTests
         Random.InitState(2);
         OnPlots("ToggleTillEarth", null, 4, 1);
         OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
-        Dev("set TrapTypeInput 1", "type TrapAmountInput 2", "ui DevMenu AddToBag", "type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
+        Play.Dev("set TrapTypeInput 1", "type TrapAmountInput 2", "ui DevMenu AddToBag", "type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
         OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 3, 0, 4, 0, 5, 0, 3, 1, 5, 1);
         Trap[] ring = EngineHost.All<Trap>().ToArray();
         Assert.Equal(5, ring.Length);
@@ -110,8 +98,9 @@ public class TrapTests
         Play.NoErrors();
     }
 
-    // The info panel's Upgrade pays UpgradeCost[0] and shows level-1 values; PickUp puts a level-1 Whirl in
-    // the trap menu, and placed again from that stack the trap is still at level 1 (issue 16).
+    // The info panel's Upgrade is not offered with less money than it costs; with enough it pays
+    // UpgradeCost[0] and shows level-1 values; PickUp puts a level-1 Whirl in the trap menu, and placed
+    // again from that stack the trap is still at level 1 (issue 16).
     [Fact]
     public void UpgradeThenPickUp_KeepsTheLevelWhenPlacedAgain()
     {
@@ -119,9 +108,14 @@ public class TrapTests
         NoWeedsFullEnergy();
         TrapRef whirl = TrapsList.GetTrap(Enums.TRAPS.Whirl);
         OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 4, 0);
+        Inventory.Money = whirl.UpgradeCost[0] - 1;
         Play.ClickPlot(4, 0);
+        Assert.Contains("not interactable", Play.Run("ui TrapInfoPanel Upgrade"));
         Assert.Contains("Reset Speed: " + whirl.ResetSpeed[0] + " seconds", Play.Show("TrapInfoPanel"));
 
+        Inventory.Money = 300;
+        Play.Run("key Escape", "wait 0.1");
+        Play.ClickPlot(4, 0);
         Play.Run("ui TrapInfoPanel Upgrade");
         Assert.Equal(300 - whirl.UpgradeCost[0], Inventory.Money);
         string panel = Play.Show("TrapInfoPanel");
@@ -140,28 +134,13 @@ public class TrapTests
         Play.NoErrors();
     }
 
-    // With less money than the upgrade costs, the info panel's Upgrade button is not interactable.
-    [Fact]
-    public void UpgradeWithTooLittleMoney_IsNotOffered()
-    {
-        Play.NewFarm();
-        NoWeedsFullEnergy();
-        OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 4, 0);
-        Inventory.Money = TrapsList.GetTrap(Enums.TRAPS.Whirl).UpgradeCost[0] - 1;
-        Play.ClickPlot(4, 0);
-        Assert.Contains("not interactable", Play.Run("ui TrapInfoPanel Upgrade"));
-        Assert.Equal(0, Play.Plot(4, 0).PlacedTrap.UpgradeLevel);
-        Assert.Equal(TrapsList.GetTrap(Enums.TRAPS.Whirl).UpgradeCost[0] - 1, Inventory.Money);
-        Play.NoErrors();
-    }
-
     // Stone fences from the bag go down in a line up to the connected cap of 3, the next is refused, and
     // removing one gives its stone back.
     [Fact]
     public void StoneFences_StopAtTheConnectedCapAndRemovingOneRefundsIt()
     {
         Play.NewFarm();
-        Dev("type StoneWallInput 10", "ui DevMenu AddToBag");
+        Play.Dev("type StoneWallInput 10", "ui DevMenu AddToBag");
         Assert.Equal(10, Inventory.StoneFencing);
         Play.Run("ui FencingManager SetAction true", "ui FencingManager SetFenceLevel 1");
         OnPlots("ToggleFencing", null, 3, 0, 4, 0, 5, 0, 3, 1);
