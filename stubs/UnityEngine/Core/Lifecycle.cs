@@ -533,19 +533,19 @@ namespace UnityEngine
 
         internal static void RunUpdates()
         {
-            RunStarts();
-            foreach (MonoBehaviour mb in SceneBehaviours())
+            foreach (MonoBehaviour mb in RunStarts())
             {
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, MessagesOf(mb.GetType()).Update);
             }
         }
 
         // Start of each awake, enabled script not yet started: before its first Update, and before the
-        // physics step that reports its triggers.
-        internal static void RunStarts()
+        // physics step that reports its triggers. Returns the behaviours it went through.
+        internal static List<MonoBehaviour> RunStarts()
         {
             if (sweepNeeded) SweepPending();
-            foreach (MonoBehaviour mb in SceneBehaviours())
+            List<MonoBehaviour> behaviours = SceneBehaviours();
+            foreach (MonoBehaviour mb in behaviours)
             {
                 if (!mb.started && mb.awakened && !mb.destroyed && mb.isActiveAndEnabled)
                 {
@@ -553,6 +553,7 @@ namespace UnityEngine
                     Call(mb, MessagesOf(mb.GetType()).Start);
                 }
             }
+            return behaviours;
         }
 
         internal static void RunLateUpdates()
