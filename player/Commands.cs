@@ -93,12 +93,10 @@ public static class Commands
                     Point(rest, output);
                     break;
                 case "click":
-                    if (Click(rest, output))
-                    {
-                        // the frame that sees the click
-                        EngineHost.Frame();
-                        framesRun = true;
-                    }
+                    Click(rest, output);
+                    // the frame that sees the click
+                    EngineHost.Frame();
+                    framesRun = true;
                     break;
                 case "hover":
                     Hover(rest, output);
@@ -121,14 +119,9 @@ public static class Commands
                     break;
             }
         }
-        catch (CommandException e)
-        {
-            output.WriteLine("error: " + e.Message);
-        }
         catch (Exception e)
         {
-            // As Unity does with an exception in an event handler: report it and keep running.
-            Report(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e, output);
+            Fault(e, output);
         }
 
         if (!framesRun && !EngineHost.QuitRequested)
@@ -153,14 +146,23 @@ public static class Commands
         {
             uiEvent();
         }
-        catch (CommandException e)
-        {
-            output.WriteLine("error: " + e.Message);
-        }
         catch (Exception e)
         {
-            Report(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e, output);
+            Fault(e, output);
         }
+    }
+
+    // A command's fault is printed as an error line; any other exception is reported as Unity
+    // does with an exception in an event handler (the invoked method's own, unwrapped), and the
+    // program keeps running.
+    static void Fault(Exception e, TextWriter output)
+    {
+        if (e is CommandException)
+        {
+            output.WriteLine("error: " + e.Message);
+            return;
+        }
+        Report(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e, output);
     }
 
     // Logged as the engine logs a script's exception (message on the output, the trace on
@@ -216,7 +218,7 @@ public static class Commands
         }
         if (method == null)
         {
-            throw new CommandException(DescribeObject(go) + " has no component with a public method " + methodName
+            throw new CommandException(PathOf(go.transform) + " has no component with a public method " + methodName
                 + (hasArg ? "(one argument)" : "()") + Signatures(go, methodName));
         }
 
@@ -227,11 +229,11 @@ public static class Commands
         {
             if (!source.gameObject.activeInHierarchy || !source.enabled)
             {
-                throw new CommandException(DescribeObject(source.gameObject) + " is not active (" + methodName + " not called)");
+                throw new CommandException(PathOf(source.transform) + " is not active (" + methodName + " not called)");
             }
             if (!source.interactable)
             {
-                throw new CommandException(DescribeObject(source.gameObject) + " is not interactable (" + methodName + " not called)");
+                throw new CommandException(PathOf(source.transform) + " is not interactable (" + methodName + " not called)");
             }
         }
 
@@ -256,7 +258,7 @@ public static class Commands
         TMP_InputField field = go.GetComponent<TMP_InputField>();
         if (field == null)
         {
-            throw new CommandException(DescribeObject(go) + " has no TMP_InputField");
+            throw new CommandException(PathOf(go.transform) + " has no TMP_InputField");
         }
         field.text = Unquote(text);
     }
@@ -290,7 +292,7 @@ public static class Commands
             dropdown.value = ParseInt(value);
             return;
         }
-        throw new CommandException(DescribeObject(go) + " has no Toggle, Slider or TMP_Dropdown");
+        throw new CommandException(PathOf(go.transform) + " has no Toggle, Slider or TMP_Dropdown");
     }
 
     static void Point(string rest, TextWriter output)
@@ -303,8 +305,8 @@ public static class Commands
         PointAt(ParseFloat(parts[0]), ParseFloat(parts[1]));
     }
 
-    // Returns true when the click was queued (the caller then runs its frame).
-    static bool Click(string rest, TextWriter output)
+    // Queues the click (the caller then runs its frame).
+    static void Click(string rest, TextWriter output)
     {
         string[] parts = Tokens(rest);
         if (parts.Length == 2)
@@ -316,7 +318,6 @@ public static class Commands
             throw new CommandException("usage: click [X Z]");
         }
         Input.QueueClick();
-        return true;
     }
 
     /// <summary>
@@ -538,11 +539,6 @@ public static class Commands
         return false;
     }
 
-    static string DescribeObject(GameObject go)
-    {
-        return PathOf(go.transform);
-    }
-
     // " (there is Type.Method(Int32 difficulty))" when the name exists with other parameters.
     static string Signatures(GameObject go, string methodName)
     {
@@ -588,8 +584,7 @@ public static class Commands
             Func<Component, Selectable> source;
             if (eventSources.TryGetValue(t.FullName + "." + method, out source))
             {
-                Selectable s = source(target);
-                return s != null ? s : null;
+                return source(target);
             }
         }
         return null;

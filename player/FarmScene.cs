@@ -35,8 +35,6 @@ public static class FarmScene
     public static readonly Vector3 FarmCentre = new Vector3(-6.75f, 0f, 10.75f);
     public static readonly Vector3 CameraOffset = new Vector3(0f, 10f, -10f);
 
-    const float Step = 1.5f;
-
     public static void Build()
     {
         Prefabs.Register();
@@ -114,7 +112,7 @@ public static class FarmScene
 
     static Selectable ChildButton(GameObject parent, string name)
     {
-        foreach (Transform child in Children(parent.transform))
+        foreach (Transform child in parent.transform)
         {
             if (child.gameObject.name == name)
             {
@@ -133,10 +131,8 @@ public static class FarmScene
 
     // ================================================================== managers and world
 
-    static GameManager gameManager;
     static FarmUIManager farmUI;
     static FencingManager fencing;
-    static PlayerController player;
     static SuckCannister suckCannister;
 
     static void BuildManagers()
@@ -147,7 +143,7 @@ public static class FarmScene
         Obj("EventSystem").AddComponent<EventSystem>();
 
         GameObject gm = Obj("GameManager");
-        gameManager = Add<GameManager>(gm);
+        GameManager gameManager = Add<GameManager>(gm);
         Material selection = Asset<Material>("SelectionMat");
         GameObject line = Prefabs.MeshObj("SelectionLine", null, "SelectionLine");
         line.GetComponent<MeshRenderer>().material = selection;
@@ -225,10 +221,7 @@ public static class FarmScene
         // The animator asset's "action" state clears the bool that started it on exit.
         foreach (string flag in new[] { "plant", "water", "harvest", "cut", "place", "sitting" })
         {
-            AnimEndTrigger end = ScriptableObject.CreateInstance<AnimEndTrigger>();
-            Set(end, "triggerName", flag);
-            Set(end, "isInt", false);
-            animator.AddBehaviour("action", end);
+            MainMenuScene.AddEndTrigger(animator, "action", flag);
         }
         // The idle state now and then plays one of two fidget variations (10 to 30 s apart at
         // 30 frames a second), each clearing its "idle" int when it ends.
@@ -238,14 +231,11 @@ public static class FarmScene
         Set(fidget, "minTime", 300);
         Set(fidget, "maxTime", 900);
         animator.AddBehaviour(Animator.IdleState, fidget);
-        AnimEndTrigger fidgetEnd = ScriptableObject.CreateInstance<AnimEndTrigger>();
-        Set(fidgetEnd, "triggerName", "idle");
-        Set(fidgetEnd, "isInt", true);
-        animator.AddBehaviour("idle", fidgetEnd);
+        MainMenuScene.AddEndTrigger(animator, "idle", "idle", true);
         GameObject notifier = Text3D("InteractionNotifier", p.transform, "Press Space");
         notifier.transform.localPosition = new Vector3(0f, 2.5f, 0f);
         notifier.SetActive(false);
-        player = Add<PlayerController>(p);
+        PlayerController player = Add<PlayerController>(p);
         Set(player, "animator", animator);
         Set(player, "interactionNotifier", notifier);
 
@@ -403,7 +393,8 @@ public static class FarmScene
     static CritterSpawn Spawn(Transform parent, int i, int j, Enums.DIRECTION into)
     {
         GameObject go = Obj("CritterSpawn_" + i + "_" + j, parent);
-        Vector3 cell = new Vector3((i - 1) * Step, 0f, (j - 1) * Step) + Constants.FARM_PLOT_OFFSET;
+        float step = Constants.FARM_PLOT_SIZE + Constants.FARM_PLOT_SPACING;
+        Vector3 cell = new Vector3((i - 1) * step, 0f, (j - 1) * step) + Constants.FARM_PLOT_OFFSET;
         Vector3 inward;
         switch (into)
         {
@@ -442,11 +433,7 @@ public static class FarmScene
         Set(farmUI, "HUD", hud.gameObject);
 
         // Status bar.
-        Set(farmUI, "moneyText", Text("MoneyText", hud));
-        Set(farmUI, "timeText", Text("TimeText", hud));
-        Set(farmUI, "dayText", Text("DayText", hud));
-        Set(farmUI, "seasonText", Text("SeasonText", hud));
-        Set(farmUI, "yearText", Text("YearText", hud));
+        Prefabs.Widgets(farmUI, hud, "moneyText", "timeText", "dayText", "seasonText", "yearText");
         TextMeshProUGUI critters = Text("CritterText", hud);
         critters.gameObject.SetActive(false);
         Set(farmUI, "critterText", critters);
@@ -617,8 +604,7 @@ public static class FarmScene
     {
         GameObject go = UI("CropInfoPanel", hud);
         CropInfoPanel panel = Add<CropInfoPanel>(go);
-        Set(panel, "cropIcon", Image("CropIcon", go.transform));
-        Set(panel, "cropName", Text("CropName", go.transform));
+        Prefabs.Widgets(panel, go.transform, "cropIcon", "cropName");
         Set(panel, "stressSlider", global::Build.Slider("StressSlider", go.transform, 0f, 100f));
         Set(panel, "timeSlider", global::Build.Slider("TimeSlider", go.transform, 0f, 100f));
         Set(panel, "waterSlider", global::Build.Slider("WaterSlider", go.transform, 0f, 100f));
@@ -743,7 +729,7 @@ public static class FarmScene
             general.Add(entry);
         }
         // Hidden until their category's page is shown (the catalogue opens on the order form).
-        foreach (Transform entry in Children(pages))
+        foreach (Transform entry in pages)
         {
             entry.gameObject.SetActive(false);
         }
@@ -754,9 +740,7 @@ public static class FarmScene
 
         GameObject confirm = UI("PurchaseConfirmation", go.transform);
         Set(catalogue, "purchaseConfirmation", confirm);
-        Set(catalogue, "purchaseLabel", Text("PurchaseLabel", confirm.transform));
-        Set(catalogue, "purchasePrice", Text("PurchasePrice", confirm.transform));
-        Set(catalogue, "purchaseInBag", Text("PurchaseInBag", confirm.transform));
+        Prefabs.Widgets(catalogue, confirm.transform, "purchaseLabel", "purchasePrice", "purchaseInBag");
         TMP_InputField quantity = Input("PurchaseQuantity", confirm.transform);
         quantity.text = "1";
         Set(catalogue, "purchaseQuantity", quantity);
@@ -824,9 +808,7 @@ public static class FarmScene
         FarmUpgradesMenu menu = Add<FarmUpgradesMenu>(go);
         GameObject side = UI("SidePanel", go.transform);
         Set(menu, "sidePanel", side);
-        Set(menu, "upgradeSprite", Image("UpgradeSprite", side.transform));
-        Set(menu, "upgradeName", Text("UpgradeName", side.transform));
-        Set(menu, "upgradeDesc", Text("UpgradeDesc", side.transform));
+        Prefabs.Widgets(menu, side.transform, "upgradeSprite", "upgradeName", "upgradeDesc");
 
         // One category panel per kind of farm upgrade, each with a button per flag it sets.
         UpgradeCategory(menu, go.transform, "fertilizer", new[] { "Compost_Bin" }, new[] { "Compost Bin" });
@@ -889,7 +871,7 @@ public static class FarmScene
         Set(pause, "LoadMenu", load);
 
         Set(pause, "HelpMenu", BuildHelpMenu(root.transform));
-        Set(pause, "SettingsMenu", BuildSettingsMenu(root.transform));
+        Set(pause, "SettingsMenu", MainMenuScene.BuildSettingsMenu(root.transform));
 
         GameObject confirm = UI("ConfirmationPanel", root.transform);
         Set(pause, "ConfirmText", Text("ConfirmText", confirm.transform));
@@ -927,8 +909,7 @@ public static class FarmScene
         HelpMenuController help = Add<HelpMenuController>(go);
         GameObject content = UI("HelpContent", go.transform);
         Set(help, "content", Add<ContentSizeFitter>(content));
-        Set(help, "panelHeader", Text("PanelHeader", content.transform));
-        Set(help, "panelDescription", Text("PanelDescription", content.transform));
+        Prefabs.Widgets(help, content.transform, "panelHeader", "panelDescription");
         Set(help, "helpMenuTitles", new List<string>(HelpTitles));
         Set(help, "helpMenuInformation", new List<string>(HelpTexts));
 
@@ -952,14 +933,6 @@ public static class FarmScene
         return go;
     }
 
-    /// <summary>The main menu's settings panel; in the pause menu it only shows and hides.</summary>
-    static GameObject BuildSettingsMenu(Transform parent)
-    {
-        GameObject go = MainMenuScene.BuildSettingsMenu(parent).gameObject;
-        go.SetActive(false);
-        return go;
-    }
-
     // ================================================================== tooltip, dev menu, audio
 
     static void BuildTooltip(Transform canvas)
@@ -968,7 +941,7 @@ public static class FarmScene
         Tooltip tooltip = Add<Tooltip>(go);
         GameObject panel = UI("TooltipPanel", go.transform);
         Set(tooltip, "tooltipPanel", (RectTransform)panel.transform);
-        Set(tooltip, "tooltipName", Text("TooltipName", panel.transform));
+        Prefabs.Widgets(tooltip, panel.transform, "tooltipName");
         panel.SetActive(false);
     }
 
@@ -1021,16 +994,6 @@ public static class FarmScene
         GameObject go = Obj(name, parent);
         Add<TextMeshPro>(go).text = text;
         return go;
-    }
-
-    static List<Transform> Children(Transform parent)
-    {
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            list.Add(parent.GetChild(i));
-        }
-        return list;
     }
 
     static TMP_InputField Field(string name, Transform parent, string text)

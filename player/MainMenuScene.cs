@@ -142,7 +142,6 @@ public static class MainMenuScene
 
         // Settings panel (hidden)
         GameObject settingsMenu = BuildSettingsMenu(root).gameObject;
-        settingsMenu.SetActive(false);
 
         // Credits and changelog (hidden)
         GameObject creditsMenu = global::Build.UI("CreditsMenu", root);
@@ -203,7 +202,8 @@ public static class MainMenuScene
     }
 
     /// <summary>
-    /// The settings panel with SettingsMenu and every control it reads or writes.
+    /// The settings panel with SettingsMenu and every control it reads or writes, hidden (the
+    /// main menu and the pause menu show it).
     /// </summary>
     public static SettingsMenu BuildSettingsMenu(Transform parent)
     {
@@ -245,6 +245,7 @@ public static class MainMenuScene
         global::Build.Set(menu, "effectsSlider", effects);
         global::Build.Set(menu, "dialogueSlider", dialogue);
         global::Build.Set(menu, "militaryTimeToggle", militaryTime);
+        settingsMenu.SetActive(false);
         return menu;
     }
 

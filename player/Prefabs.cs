@@ -21,14 +21,8 @@ public static class Prefabs
 
     static GameObject farmplot;
 
-    public static FarmPlot Farmplot { get; private set; }
-
     /// <summary>CrittersManager's trap prefabs, in TRAPS order without None: Fling, Whirl, Suck, Scarecrow.</summary>
     public static Trap[] Traps { get; private set; }
-    public static FlingTrap FlingTrap { get; private set; }
-    public static WhirlTrap WhirlTrap { get; private set; }
-    public static SuckTrap SuckTrap { get; private set; }
-    public static ScarecrowTrap ScarecrowTrap { get; private set; }
 
     public static Fencing StoneFencing { get; private set; }
     public static Fencing WoodFencing { get; private set; }
@@ -40,7 +34,6 @@ public static class Prefabs
     public static SeedButton SeedButton { get; private set; }
     public static TrapButton TrapButton { get; private set; }
     public static HarvestBar HarvestBar { get; private set; }
-    public static Transform QualityStar { get; private set; }
     public static LedgerEntry LedgerEntry { get; private set; }
     public static BulkOrderEntry BulkOrderEntry { get; private set; }
     public static ScrollingText InvalidText { get; private set; }
@@ -48,12 +41,12 @@ public static class Prefabs
 
     /// <summary>
     /// Builds the prefabs when they do not exist (first call, or after EngineHost.Reset destroyed
-    /// them) and registers the ones src loads by name. Safe to call before every farm scene load.
+    /// them; they are built and destroyed all together, so the Farmplot stands for them all) and
+    /// registers the ones src loads by name. Safe to call before every farm scene load.
     /// </summary>
     public static void Register()
     {
-        if (farmplot == null || Traps == null || Traps[0] == null || Critters == null || Critters[0] == null
-            || SeedButton == null)
+        if (farmplot == null)
         {
             BuildAll();
         }
@@ -128,7 +121,6 @@ public static class Prefabs
         Build.Set(plot, "grassOffset", 0.3f);
 
         farmplot = root;
-        Farmplot = plot;
     }
 
     // ------------------------------------------------------------------ Traps
@@ -141,21 +133,21 @@ public static class Prefabs
     /// </summary>
     static void BuildTraps()
     {
-        FlingTrap = TrapRoot<FlingTrap>("FlingTrap", new[] { "Base", "Arm" }, true);
-        Build.Set(FlingTrap, "resetDelay", 6f);
+        FlingTrap fling = TrapRoot<FlingTrap>("FlingTrap", new[] { "Base", "Arm" }, true);
+        Build.Set(fling, "resetDelay", 6f);
 
-        WhirlTrap = TrapRoot<WhirlTrap>("WhirlTrap", new[] { "Base", "Blades" }, true);
-        Build.Set(WhirlTrap, "resetDelay", 8f);
-        Build.Set(WhirlTrap, "stunDuration", 2f);
+        WhirlTrap whirl = TrapRoot<WhirlTrap>("WhirlTrap", new[] { "Base", "Blades" }, true);
+        Build.Set(whirl, "resetDelay", 8f);
+        Build.Set(whirl, "stunDuration", 2f);
 
         // The Suck trap swaps the material of the renderer on its root at night.
-        SuckTrap = TrapRoot<SuckTrap>("SuckTrap", new string[0], false);
-        SuckTrap.gameObject.AddComponent<MeshFilter>().mesh = Build.Asset<Mesh>("Suck_Body");
-        SuckTrap.gameObject.AddComponent<MeshRenderer>().material = Build.Asset<Material>("Suck_Body_Level0");
+        SuckTrap suck = TrapRoot<SuckTrap>("SuckTrap", new string[0], false);
+        suck.gameObject.AddComponent<MeshFilter>().mesh = Build.Asset<Mesh>("Suck_Body");
+        suck.gameObject.AddComponent<MeshRenderer>().material = Build.Asset<Material>("Suck_Body_Level0");
 
-        ScarecrowTrap = TrapRoot<ScarecrowTrap>("ScarecrowTrap", new[] { "Body" }, false);
+        ScarecrowTrap scarecrow = TrapRoot<ScarecrowTrap>("ScarecrowTrap", new[] { "Body" }, false);
 
-        Traps = new Trap[] { FlingTrap, WhirlTrap, SuckTrap, ScarecrowTrap };
+        Traps = new Trap[] { fling, whirl, suck, scarecrow };
     }
 
     static T TrapRoot<T>(string name, string[] meshes, bool resettable) where T : Trap
@@ -363,14 +355,13 @@ public static class Prefabs
     {
         GameObject star = UIRoot("QualityStar");
         star.AddComponent<Image>().sprite = Build.Asset<Sprite>("Star");
-        QualityStar = star.transform;
 
         GameObject bar = UIRoot("HarvestBar");
         bar.AddComponent<Image>();
         HarvestBar = bar.AddComponent<HarvestBar>();
         Build.Set(HarvestBar, "cropIcon", Build.Image("Icon", bar.transform));
         Build.Set(HarvestBar, "qualityBar", Build.UI("QualityBar", bar.transform).transform);
-        Build.Set(HarvestBar, "qualityStar", QualityStar);
+        Build.Set(HarvestBar, "qualityStar", star.transform);
         Build.Set(HarvestBar, "nameText", Build.Text("Name", bar.transform));
         Build.Set(HarvestBar, "spoilText", Build.Text("Spoil", bar.transform));
         Build.Set(HarvestBar, "countText", Build.Text("Count", bar.transform));
