@@ -29,7 +29,8 @@ public class ControlsTests
         Critter critter = EngineHost.All<Critter>().First(c => c.gameObject.activeInHierarchy);
         Vector3 before = CameraPosition;
 
-        Play.Run("click " + critter.transform.position.x + " " + critter.transform.position.z, "wait 2");
+        Play.ClickAt(critter.transform.position);
+        Play.Run("wait 2");
         Assert.True(CameraController.Instance.IsFollowing);
         Assert.True(critter.Following);
         Assert.False(FreeCamOn);

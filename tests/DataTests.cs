@@ -47,7 +47,8 @@ public class DataTests
         float[] normal = { 0.5f, 0.75f, 1f, 1.25f, 1.5f };
         Random.InitState(11);
         Play.NewFarm("Clover", 2);
-        Play.Run("key DevMenu", "wait 0.1", "type CritterCountInput 0", "ui DevMenu ChangeCritterCount", "key DevMenu", "wait 0.1");
+        Play.Dev("wait 0.1", "type CritterCountInput 0", "ui DevMenu ChangeCritterCount");
+        Play.Run("wait 0.1");
 
         // Radish (base $5, 7 days, +3 a day in spring) is ready after two nights.
         Play.Run("ui FarmUI ToggleWeeding");

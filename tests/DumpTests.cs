@@ -13,16 +13,12 @@ public class DumpTests
     [Fact]
     public void DevMenuDumpValues_WritesTheValuesFile_WithEveryCropAndTrap()
     {
-        string oldDirectory = Environment.CurrentDirectory;
-        string dir = Path.Combine(Path.GetTempPath(), "farm-dump-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        try
+        Play.NewFarm();
+        Play.InDataFolder(() =>
         {
-            Environment.CurrentDirectory = dir;
-            Play.NewFarm();
             string output = Play.Run("key DevMenu", "wait 0.1", "ui DevMenu DumpValues");
 
-            string file = Path.Combine(dir, "Logs", "Farm_Game_v" + Application.version + "_Values.txt");
+            string file = Path.Combine("Logs", "Farm_Game_v" + Application.version + "_Values.txt");
             Assert.True(File.Exists(file), output);
             Assert.Contains("Log file updated", output);
             string[] lines = File.ReadAllLines(file);
@@ -33,12 +29,7 @@ public class DumpTests
             Assert.Equal(new[] { "Trap: Fling {", "Trap: Whirl {", "Trap: Suck {", "Trap: Scarecrow {" }, trapEntries);
             Assert.Contains("    Stun Duration: 2, 3, 4, 5.5", lines);
             Assert.Equal("}", lines.Last());
-            Play.NoErrors();
-        }
-        finally
-        {
-            Environment.CurrentDirectory = oldDirectory;
-            Directory.Delete(dir, true);
-        }
+        });
+        Play.NoErrors();
     }
 }

@@ -107,8 +107,8 @@ public class FarmhouseTests
     {
         Play.NewFarm();
         // The dev menu's bag sells at once: one sale of 2 carrots, seen on the ledger tab.
-        Play.Run("key DevMenu", "set HarvestTypeInput 4", "type HarvestAmountInput 2", "ui DevMenu AddToBag", "key DevMenu",
-            "wait 0.1", "key FarmHouse", "ui Farmhouse ShowLedger", "wait 0.1");
+        Play.Dev("set HarvestTypeInput 4", "type HarvestAmountInput 2", "ui DevMenu AddToBag");
+        Play.Run("wait 0.1", "key FarmHouse", "ui Farmhouse ShowLedger", "wait 0.1");
         Assert.Contains("LedgerEntry(Clone)/Name: Carrot", Play.Show("Ledger"));
         Play.Run("key Escape", "wait 0.1");
 

@@ -128,7 +128,7 @@ public class MenuTests
     [Fact]
     public void DevMenu_SetsTheDate_AddsMoneyAndSeeds_AndSetsTheNightsCritterCount()
     {
-        NightTests.NewLoggedFarm("Dev", 1);
+        Play.NewFarm("Dev", 1, logged: true);
         Random.InitState(1);
         int beans = Inventory.GetSeed(Enums.CROPS.GreenBean).Count;
         Play.Dev("type DayInput 8", "set SeasonInput 2", "type YearInput 2", "ui DevMenu SetDate",
@@ -143,7 +143,7 @@ public class MenuTests
         Assert.Equal(beans + 3, Inventory.GetSeed(Enums.CROPS.GreenBean).Count);
 
         string[] log = null;
-        NightTests.InDataFolder(delegate
+        Play.InDataFolder(delegate
         {
             Play.Run("ui FarmUI SkipDay", "wait 1.5", "ui FarmUI SkipDay", "wait 20");
             log = File.ReadAllLines(Path.Combine("Logs", "Dev.txt"));

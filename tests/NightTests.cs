@@ -12,67 +12,30 @@ using Xunit;
 /// </summary>
 public class NightTests
 {
-    static readonly string[] Row0 = { "-10.5 -2", "-9 -2", "-7.5 -2" };
-    static readonly string[] Row1 = { "-10.5 -0.5", "-9 -0.5", "-7.5 -0.5" };
-    static readonly string[] Ring = { "-10.5 -2", "-9 -2", "-7.5 -2", "-10.5 -0.5", "-7.5 -0.5", "-10.5 1", "-9 1", "-7.5 1" };
-
-    /// <summary>A new farm in slot 0, made from the main menu with the farm log toggle on.</summary>
-    internal static void NewLoggedFarm(string name, int difficulty)
-    {
-        Play.Boot();
-        Play.Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField " + name,
-            "set LogFarmToggle on", "ui MainMenu ToggleFarmLog", "ui MainMenu SelectDifficulty " + difficulty,
-            "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation");
-    }
-
-    /// <summary>Uses the current tool (or a seed or trap picked by pick) on the plots clicked.</summary>
-    static void OnPlots(string tool, string pick, params string[] points)
-    {
-        Play.Run("ui FarmUI " + tool);
-        if (pick != null)
-        {
-            Play.Run(pick);
-        }
-        foreach (string p in points)
-        {
-            Play.Run("click " + p, "wait 0.7");
-        }
-        Play.Run("ui FarmUI " + tool);
-    }
+    // Plots as (x, y, x, y, ...): rows 0 and 1 of plots 3..5, and the 8 plots around (4, 1).
+    static readonly int[] Row0 = { 3, 0, 4, 0, 5, 0 };
+    static readonly int[] Row1 = { 3, 1, 4, 1, 5, 1 };
+    static readonly int[] Ring = { 3, 0, 4, 0, 5, 0, 3, 1, 5, 1, 3, 2, 4, 2, 5, 2 };
 
     /// <summary>Walks onto plot (4, 1), plants a radish there and rings it with 8 traps of the dev menu's
     /// trap type (0 Fling, 1 Whirl, 2 Suck, 3 Scarecrow); sets the night's critter count.</summary>
     static void RingedRadish(int trapType, int critters)
     {
         Play.Run("point -9 -0.5", "key Interact", "wait 1.5");
-        OnPlots("ToggleWeeding", null, Ring);
-        OnPlots("ToggleTillEarth", null, "-9 -0.5");
-        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -0.5");
+        Play.OnPlots("ToggleWeeding", null, Ring);
+        Play.OnPlots("ToggleTillEarth", null, 4, 1);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
         Play.Dev("set TrapTypeInput " + trapType, "type TrapAmountInput 8", "ui DevMenu AddToBag",
             "type CritterCountInput " + critters, "ui DevMenu ChangeCritterCount");
-        OnPlots("ToggleTinkering", "ui TrapButton(Clone)#" + trapType + " SelectTrap", Ring);
+        Play.OnPlots("ToggleTinkering", "ui TrapButton(Clone)#" + trapType + " SelectTrap", Ring);
         Assert.True(Play.Plot(4, 1).isPlanted);
         Assert.Equal((Enums.TRAPS)(trapType + 1), Play.Plot(4, 2).Trap);
     }
 
-    /// <summary>Runs second by second until dawn (at most maxSeconds), calling each() after every second.</summary>
-    static void UntilDawn(float maxSeconds, Action each = null)
-    {
-        for (int i = 0; i < maxSeconds && !DayCycleManager.Instance.IsDay; i++)
-        {
-            Play.Run("wait 1");
-            if (each != null)
-            {
-                each();
-            }
-        }
-        Assert.True(DayCycleManager.Instance.IsDay, "no dawn after " + maxSeconds + " s");
-    }
-
-    /// <summary>UntilDawn(120), calling each() every second of night and speeding to dawn once no critter is left.</summary>
+    /// <summary>Play.UntilDawn(120), calling each() every second of night and speeding to dawn once no critter is left.</summary>
     static void UntilAllGone(Action each)
     {
-        UntilDawn(120, () =>
+        Play.UntilDawn(120, () =>
         {
             if (!DayCycleManager.Instance.IsDay)
             {
@@ -85,31 +48,16 @@ public class NightTests
         });
     }
 
-    /// <summary>Runs body with the working directory (where Logs/ goes) in the test's data folder.</summary>
-    internal static void InDataFolder(Action body)
-    {
-        string before = Directory.GetCurrentDirectory();
-        try
-        {
-            Directory.SetCurrentDirectory(Play.DataPath);
-            body();
-        }
-        finally
-        {
-            Directory.SetCurrentDirectory(before);
-        }
-    }
-
     [Fact]
     public void NightAndDawn_GrowTheCropRefillEnergySaveDayOneAndWriteTheLog()
     {
-        NewLoggedFarm("Clover", 1);
-        InDataFolder(() =>
+        Play.NewFarm("Clover", 1, logged: true);
+        Play.InDataFolder(() =>
         {
             Random.InitState(3);
-            OnPlots("ToggleTillEarth", null, "-9 -2");
-            OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -2");
-            OnPlots("ToggleWaterCrop", null, "-9 -2");
+            Play.OnPlots("ToggleTillEarth", null, 4, 0);
+            Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 0);
+            Play.OnPlots("ToggleWaterCrop", null, 4, 0);
             Assert.True(Inventory.Energy < Constants.DAILY_ENERGY);
             Assert.Equal(0, Play.Plot(4, 0).GrowthLevel);
 
@@ -119,7 +67,7 @@ public class NightTests
             Assert.False(PlayerController.Instance.gameObject.activeSelf);   // walked into the house
 
             Play.Run("ui FarmUI SkipDay");                                   // at night: SpeedToDay
-            UntilDawn(30);
+            Play.UntilDawn(30);
             string hud = Play.Show("FarmUI");
             Assert.Contains("ConfirmDayText", hud);
             Play.Run("ui FarmUI GetDayConfirmation");
@@ -140,7 +88,7 @@ public class NightTests
         Play.NoErrors();
 
         // The slot's save, as the main menu of a new run shows it, then loaded.
-        Game.Boot(Play.DataPath);
+        Play.Restart();
         Play.Run("ui MainMenu ToggleLoadGame");
         Assert.Contains("DayText: Day: 2", Play.Show("SaveSlotButton(Clone)#0"));
         Play.Run("ui SaveSlotButton#0 Interact", "wait 0.2", "ui FarmUI GetDayConfirmation");
@@ -152,15 +100,15 @@ public class NightTests
     [Fact]
     public void ANight_CrittersComeFromTheLanesChewCropsAndAFlingTrapThrowsOneOut()
     {
-        NewLoggedFarm("Burrow", 3);
-        InDataFolder(() =>
+        Play.NewFarm("Burrow", 3, logged: true);
+        Play.InDataFolder(() =>
         {
             Random.InitState(1);
-            OnPlots("ToggleTillEarth", null, Row0.Concat(Row1).ToArray());
-            OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);
+            Play.OnPlots("ToggleTillEarth", null, Row0.Concat(Row1).ToArray());
+            Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);
             Play.Dev("set TrapTypeInput 0", "type TrapAmountInput 3", "ui DevMenu AddToBag",
                 "type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
-            OnPlots("ToggleTinkering", "ui TrapButton(Clone)#0 SelectTrap", Row0);
+            Play.OnPlots("ToggleTinkering", "ui TrapButton(Clone)#0 SelectTrap", Row0);
             Assert.Equal(Enums.TRAPS.Fling, Play.Plot(4, 0).Trap);
 
             Play.Run("ui FarmUI SkipDay", "wait 0.5");
@@ -169,7 +117,7 @@ public class NightTests
             int lane = Constants.FARM_LENGTH + 1, top = Constants.FARM_WIDTH + 1;
             int fromLane = 0;
             HashSet<Critter> seen = new HashSet<Critter>();
-            UntilDawn(120, () =>
+            Play.UntilDawn(120, () =>
             {
                 if (DayCycleManager.Instance.IsDay)
                 {
@@ -207,13 +155,13 @@ public class NightTests
     {
         Play.NewFarm();
         Random.InitState(5);
-        OnPlots("ToggleTillEarth", null, "-9 -2");
-        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", "-9 -2");   // a radish: spring and autumn
+        Play.OnPlots("ToggleTillEarth", null, 4, 0);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 0);   // a radish: spring and autumn
         Play.Dev("type DayInput 21", "set SeasonInput 3", "type YearInput 1", "ui DevMenu SetDate");
         Assert.Contains("SeasonText: Winter", Play.Show("FarmUI/HUD"));
 
         Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay");
-        UntilDawn(30);
+        Play.UntilDawn(30);
         Play.Run("ui FarmUI GetDayConfirmation");
 
         string hud = Play.Show("FarmUI/HUD");
@@ -231,14 +179,14 @@ public class NightTests
     {
         Play.NewFarm();
         Random.InitState(2);
-        OnPlots("ToggleTillEarth", null, Row1);
-        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);          // radishes set no flag
+        Play.OnPlots("ToggleTillEarth", null, Row1);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", Row1);          // radishes set no flag
         Play.Dev("type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
 
         // A short night (sped up at once): critters are still out when the day breaks.
         HashSet<Enums.CRITTERS> firstNight = new HashSet<Enums.CRITTERS>();
         Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay");
-        UntilDawn(30, () => firstNight.UnionWith(EngineHost.All<Critter>().Select(c => c.CritterType)));
+        Play.UntilDawn(30, () => firstNight.UnionWith(EngineHost.All<Critter>().Select(c => c.CritterType)));
         Assert.Subset(new HashSet<Enums.CRITTERS> { Enums.CRITTERS.Rat, Enums.CRITTERS.Slug }, firstNight);
         Play.Run("ui FarmUI GetDayConfirmation");
         Assert.Empty(EngineHost.All<Critter>());
@@ -246,8 +194,8 @@ public class NightTests
 
         // A carrot sets the rabbits' and squirrels' flags.
         Play.Dev("set SeedTypeInput " + ((int)Enums.CROPS.Carrot - 1), "type SeedAmountInput 1", "ui DevMenu AddToBag");
-        OnPlots("ToggleTillEarth", null, "-9 -2");
-        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#4 SelectSeed", "-9 -2");
+        Play.OnPlots("ToggleTillEarth", null, 4, 0);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#4 SelectSeed", 4, 0);
         Assert.Equal(Enums.CROPS.Carrot, Play.Plot(4, 0).CropType);
 
         // Nightfall: no cell is held but by a critter of this night.
@@ -280,8 +228,8 @@ public class NightTests
     public void AWhirlTrapsFleeingCritter_WalksOutLogsItsLeaveAndIsCountedOutOnce()
     {
         Random.InitState(3);                                                     // before the farm's own rolls
-        NewLoggedFarm("Whirl", 3);
-        InDataFolder(() =>
+        Play.NewFarm("Whirl", 3, logged: true);
+        Play.InDataFolder(() =>
         {
             RingedRadish(1, 1);
 
@@ -318,7 +266,7 @@ public class NightTests
 
         Play.Run("ui FarmUI SkipDay", "wait 1");
         Assert.Contains("TimeText: 7:42 PM", Play.Show("FarmUI/HUD"));
-        UntilDawn(20);
+        Play.UntilDawn(20);
         Assert.Equal(1, DayCycleManager.Instance.CurrentDay);
         Play.NoErrors();
     }
@@ -330,8 +278,8 @@ public class NightTests
     public void SuckTrapsRingingACrop_FillTheCannisterUpToItsCapacity_ThenLetCrittersEat()
     {
         Random.InitState(3);
-        NewLoggedFarm("Suck", 3);
-        InDataFolder(() =>
+        Play.NewFarm("Suck", 3, logged: true);
+        Play.InDataFolder(() =>
         {
             int capacity = TrapsList.GetTrap(Enums.TRAPS.Suck).MaxCapacity[FarmFlags.GetFlag("Suck_Cannister_Level")];
             RingedRadish(2, capacity + 2);
@@ -362,8 +310,8 @@ public class NightTests
     public void ARadishRingedByScarecrows_IsNotEaten_AndTheCrittersGiveUpAndLeave()
     {
         Random.InitState(3);
-        NewLoggedFarm("Scare", 3);
-        InDataFolder(() =>
+        Play.NewFarm("Scare", 3, logged: true);
+        Play.InDataFolder(() =>
         {
             RingedRadish(3, 5);
 

@@ -34,13 +34,81 @@ public static class Play
         return Out.ToString().Substring(start);
     }
 
-    /// <summary>A new farm in slot 0, made from the main menu, with the day-start panel confirmed.</summary>
-    public static void NewFarm(string name = "Clover", int difficulty = 1)
+    /// <summary>A new farm in slot 0, made from the main menu, with the day-start panel confirmed; logged: with
+    /// the farm log toggle on.</summary>
+    public static void NewFarm(string name = "Clover", int difficulty = 1, bool logged = false)
     {
         Boot();
-        Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField " + name, "ui MainMenu ValidateStart");
+        if (logged)
+        {
+            StartNewFarm(name, difficulty, "set LogFarmToggle on", "ui MainMenu ToggleFarmLog");
+        }
+        else
+        {
+            StartNewFarm(name, difficulty, "ui MainMenu ValidateStart");
+        }
+    }
+
+    /// <summary>From the main menu now shown: a new farm named name in slot 0, the lines run after the name is
+    /// typed and before the difficulty is picked, with the day-start panel confirmed.</summary>
+    public static void StartNewFarm(string name, int difficulty, params string[] lines)
+    {
+        Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField " + name);
+        Run(lines);
         Run("ui MainMenu SelectDifficulty " + difficulty, "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation");
         Assert.NotNull(FarmPlotManager.Instance);
+    }
+
+    /// <summary>A new run of the program on the same data folder: back at the main menu.</summary>
+    public static void Restart()
+    {
+        Game.Boot(DataPath);
+    }
+
+    /// <summary>Uses the action (with a seed or trap picked by pick) on the plots (x, y, x, y, ...), then turns it off.
+    /// pick is any command run once the action is on, or null for none (TrapTests pass "wait 0", a frame).</summary>
+    public static void OnPlots(string action, string pick, params int[] xy)
+    {
+        Run("ui FarmUI " + action);
+        if (pick != null)
+        {
+            Run(pick);
+        }
+        for (int i = 0; i < xy.Length; i += 2)
+        {
+            ClickPlot(xy[i], xy[i + 1]);
+            Run("wait 0.7");
+        }
+        Run("ui FarmUI " + action);
+    }
+
+    /// <summary>Runs second by second until dawn (at most maxSeconds), calling each() after every second.</summary>
+    public static void UntilDawn(float maxSeconds, Action each = null)
+    {
+        for (int i = 0; i < maxSeconds && !DayCycleManager.Instance.IsDay; i++)
+        {
+            Run("wait 1");
+            if (each != null)
+            {
+                each();
+            }
+        }
+        Assert.True(DayCycleManager.Instance.IsDay, "no dawn after " + maxSeconds + " s");
+    }
+
+    /// <summary>Runs body with the working directory (where Logs/ goes) in the test's data folder.</summary>
+    public static void InDataFolder(Action body)
+    {
+        string before = Directory.GetCurrentDirectory();
+        try
+        {
+            Directory.SetCurrentDirectory(DataPath);
+            body();
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(before);
+        }
     }
 
     /// <summary>The texts, toggles and sliders under an object, as `show` prints them.</summary>
@@ -57,7 +125,13 @@ public static class Play
     /// <summary>Clicks on plot (x, y), at its world position.</summary>
     public static string ClickPlot(int x, int y)
     {
-        return Run("click " + (1.5f * x - 15f) + " " + (1.5f * y - 2f));
+        return ClickAt(Plot(x, y).transform.position);
+    }
+
+    /// <summary>Clicks on world point (x, z) of position.</summary>
+    public static string ClickAt(Vector3 position)
+    {
+        return Run("click " + position.x + " " + position.z);
     }
 
     /// <summary>Dev menu: opens it, sets its inputs, presses a button, closes it.</summary>

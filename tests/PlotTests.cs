@@ -117,13 +117,9 @@ public class PlotTests
     public void ClickWithNoAction_ShowsCropInfoOnAPlantedPlot_AndTrapInfoOnATrappedPlot()
     {
         Play.NewFarm();
-        Play.Run("ui FarmUI TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed");
-        Play.ClickPlot(4, 0);
-        Play.Run("wait 0.7", "ui FarmUI TogglePlantCrop", "ui FarmUI ToggleWeeding");
-        Play.ClickPlot(3, 0);
-        Play.Run("wait 0.7", "ui FarmUI ToggleWeeding", "ui FarmUI ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap");
-        Play.ClickPlot(3, 0);
-        Play.Run("wait 0.7", "ui FarmUI ToggleTinkering");
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 0);
+        Play.OnPlots("ToggleWeeding", null, 3, 0);
+        Play.OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 3, 0);
         Assert.Equal(Enums.TRAPS.Whirl, Play.Plot(3, 0).Trap);
 
         Play.ClickPlot(4, 0);

@@ -9,12 +9,6 @@ using Xunit;
 /// </summary>
 public class SaveTests
 {
-    // Back to the main menu as a new run of the program on the same data.
-    static void Restart()
-    {
-        Game.Boot(Play.DataPath);
-    }
-
     [Fact]
     public void SaveAtDawn_QuitAndLoad_BringsTheFarmBack()
     {
@@ -22,9 +16,10 @@ public class SaveTests
         Play.NewFarm("Clover", 2);
         // $25, a sale of 4 Good lettuces ($9 x 4 x 1.25 = $45) and a dog from the dev menu, a Whirl
         // trap on plot (5,0), a radish on plot (4,0).
-        Play.Run("key DevMenu", "wait 0.1", "type MoneyInput 25", "set HarvestTypeInput 2", "set HarvestQualityInput 3",
+        Play.Dev("wait 0.1", "type MoneyInput 25", "set HarvestTypeInput 2", "set HarvestQualityInput 3",
             "type HarvestAmountInput 4", "type CritterCountInput 0", "ui DevMenu AddToBag", "type DogInput 1", "ui DevMenu ToggleAnimal 1",
-            "ui DevMenu ChangeCritterCount", "key DevMenu", "wait 0.1", "ui FarmUI ToggleWeeding");
+            "ui DevMenu ChangeCritterCount");
+        Play.Run("wait 0.1", "ui FarmUI ToggleWeeding");
         Play.ClickPlot(5, 0);
         Play.Run("wait 1");
         Play.ClickPlot(4, 0);
@@ -42,7 +37,7 @@ public class SaveTests
         Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay", "wait 60");
         Assert.Contains("SAVED!", Play.Show("FarmUI"));
 
-        Restart();
+        Play.Restart();
         Play.Run("ui MainMenu ToggleLoadGame");
         string slot = Play.Show("SaveSlotButton(Clone)#0");
         Assert.Contains("FarmName: Clover", slot);
@@ -76,7 +71,7 @@ public class SaveTests
         string slotFolder = Path.Combine(Play.DataPath, "SaveSlot0");
         Assert.True(File.Exists(Path.Combine(slotFolder, "FarmData.dat")));
 
-        Restart();
+        Play.Restart();
         Play.Run("ui MainMenu ToggleLoadGame", "ui SaveSlotButton#0 Delete");
         Assert.Contains("Delete this farm?", Play.Show("ConfirmDeleteUI"));
         Play.Run("ui SaveSlotsMenu DeleteSave true");
@@ -84,7 +79,7 @@ public class SaveTests
         Assert.Contains("NewFarmText: EMPTY SLOT", Play.Show("SaveSlotButton(Clone)#0"));
 
         // The slot stays empty in the next run (SaveInfo.dat was rewritten).
-        Restart();
+        Play.Restart();
         Play.Run("ui MainMenu ToggleLoadGame");
         Assert.Contains("NewFarmText: EMPTY SLOT", Play.Show("SaveSlotButton(Clone)#0"));
         Assert.Contains("is not interactable", Play.Run("ui SaveSlotButton#0 Interact"));
@@ -98,7 +93,7 @@ public class SaveTests
         Play.NewFarm("Clover");
         File.WriteAllText(Path.Combine(Play.DataPath, "SaveSlot0", "FarmData.dat"), "not a save");
 
-        Restart();
+        Play.Restart();
         string output = Play.Run("ui MainMenu ToggleLoadGame", "ui SaveSlotButton#0 Interact", "wait 0.2");
         Assert.Contains("Farm load error", output);
         Assert.Null(FarmPlotManager.Instance);

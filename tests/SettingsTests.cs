@@ -20,7 +20,7 @@ public class SettingsTests
         Assert.Equal(0.2f, MenuMusicVolume(), 4);
 
         // Started again on the same data folder.
-        Game.Boot(Play.DataPath);
+        Play.Restart();
         Assert.Equal(0.2f, MenuMusicVolume(), 4);
         Play.Run("ui MainMenu ToggleSettings");
         string panel = Play.Show("SettingsMenu");
@@ -30,8 +30,9 @@ public class SettingsTests
         Assert.Contains("MilitaryTimeToggle: on", panel);
 
         // The farm's clock in 24-hour form, and its players at the kept volumes.
-        Play.Run("ui MainMenu ToggleSettings", "ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "type FarmNameField Clover",
-            "ui MainMenu SelectDifficulty 1", "ui MainMenu StartGame", "wait 0.2", "ui FarmUI GetDayConfirmation", "wait 65");
+        Play.Run("ui MainMenu ToggleSettings");
+        Play.StartNewFarm("Clover", 1);
+        Play.Run("wait 65");
         Assert.Matches(@"TimeText: 13:\d\d$", Play.Show("TimeText"));
         Assert.Equal(0.2f, Commands.FindObject("MusicPlayer").GetComponent<AudioSource>().volume, 4);
         Assert.Equal(0.5f, Commands.FindObject("SoundEffectManager").GetComponent<AudioSource>().volume, 4);

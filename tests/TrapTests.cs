@@ -5,18 +5,6 @@ using Xunit;
 /// <summary>Traps (placing, night wear and repair, upgrade and pick-up) and fences, played from the start program's scenes.</summary>
 public class TrapTests
 {
-    /// <summary>Uses the action (with a seed or trap picked by pick) on the plots (x, y, x, y, ...), then turns it off.</summary>
-    static void OnPlots(string action, string pick, params int[] xy)
-    {
-        Play.Run("ui FarmUI " + action, pick ?? "wait 0");
-        for (int i = 0; i < xy.Length; i += 2)
-        {
-            Play.ClickPlot(xy[i], xy[i + 1]);
-            Play.Run("wait 0.7");
-        }
-        Play.Run("ui FarmUI " + action);
-    }
-
     /// <summary>Dev menu: pulls every weed (new farms start with some), then refills the energy that took.</summary>
     static void NoWeedsFullEnergy()
     {
@@ -28,10 +16,10 @@ public class TrapTests
     [Fact]
     public void PlaceTrap_SetsItCountsTheStackDownAndLogsIt_AndACropRefusesIt()
     {
-        NightTests.NewLoggedFarm("Clover", 1);
+        Play.NewFarm("Clover", 1, logged: true);
         NoWeedsFullEnergy();
-        OnPlots("ToggleTillEarth", null, 4, 1);
-        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
+        Play.OnPlots("ToggleTillEarth", "wait 0", 4, 1);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
 
         Play.Run("ui FarmUI ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap");   // #0 is the empty Fling stack
         Assert.Contains("TrapButton(Clone)/Count: 3", Play.Show("TrapsMenu"));
@@ -45,7 +33,7 @@ public class TrapTests
         Assert.Equal(2, Inventory.GetTrap(Enums.TRAPS.Whirl, 0).Count);
 
         string[] lines = null;
-        NightTests.InDataFolder(delegate { FarmLog.PushLog(); lines = System.IO.File.ReadAllLines("Logs/Clover.txt"); });
+        Play.InDataFolder(delegate { FarmLog.PushLog(); lines = System.IO.File.ReadAllLines("Logs/Clover.txt"); });
         Assert.Single(lines, l => l.Contains("TRAP_PLACED") && l.Contains("X: 4, Y: 0, Whirl, Level: 0"));
         Play.NoErrors();
     }
@@ -58,10 +46,10 @@ public class TrapTests
         Play.NewFarm("Clover", 3);
         NoWeedsFullEnergy();
         Random.InitState(2);
-        OnPlots("ToggleTillEarth", null, 4, 1);
-        OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
+        Play.OnPlots("ToggleTillEarth", "wait 0", 4, 1);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
         Play.Dev("set TrapTypeInput 1", "type TrapAmountInput 2", "ui DevMenu AddToBag", "type CritterCountInput 10", "ui DevMenu ChangeCritterCount");
-        OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 3, 0, 4, 0, 5, 0, 3, 1, 5, 1);
+        Play.OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 3, 0, 4, 0, 5, 0, 3, 1, 5, 1);
         Trap[] ring = EngineHost.All<Trap>().ToArray();
         Assert.Equal(5, ring.Length);
 
@@ -71,17 +59,15 @@ public class TrapTests
             Play.Run("wait 1");
         }
         Play.Run("ui FarmUI SkipDay");
-        for (int i = 0; i < 30 && !DayCycleManager.Instance.IsDay; i++)
-        {
-            Play.Run("wait 1");
-        }
+        Play.UntilDawn(30);
         Play.Run("ui FarmUI GetDayConfirmation");
         Trap worn = ring.First(t => t.NeedsRepairs);
         int oil = worn.OilLevel, parts = worn.PartsLevel;
 
         Inventory.Oil = 1;
         Inventory.Parts = 0;
-        Play.Run("click " + worn.transform.position.x + " " + worn.transform.position.z, "ui TrapInfoPanel Repair");
+        Play.ClickAt(worn.transform.position);
+        Play.Run("ui TrapInfoPanel Repair");
         Assert.Equal(oil + 1, worn.OilLevel);
         Assert.Equal(parts, worn.PartsLevel);
         Assert.Equal(0, Inventory.Oil);
@@ -107,7 +93,7 @@ public class TrapTests
         Play.NewFarm();
         NoWeedsFullEnergy();
         TrapRef whirl = TrapsList.GetTrap(Enums.TRAPS.Whirl);
-        OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 4, 0);
+        Play.OnPlots("ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap", 4, 0);
         Inventory.Money = whirl.UpgradeCost[0] - 1;
         Play.ClickPlot(4, 0);
         Assert.Contains("not interactable", Play.Run("ui TrapInfoPanel Upgrade"));
@@ -126,7 +112,7 @@ public class TrapTests
         Play.Run("ui TrapInfoPanel PickUp");
         Assert.Equal(Enums.TRAPS.None, Play.Plot(4, 0).Trap);
         Assert.Equal(1, Inventory.GetTrap(Enums.TRAPS.Whirl, 1).Count);
-        OnPlots("ToggleTinkering", "ui TrapButton(Clone)#2 SelectTrap", 4, 1);
+        Play.OnPlots("ToggleTinkering", "ui TrapButton(Clone)#2 SelectTrap", 4, 1);
         Assert.Equal(1, Play.Plot(4, 1).PlacedTrap.UpgradeLevel);
         Assert.Equal(0, Inventory.GetTrap(Enums.TRAPS.Whirl, 1).Count);
         Play.ClickPlot(4, 1);
@@ -143,14 +129,14 @@ public class TrapTests
         Play.Dev("type StoneWallInput 10", "ui DevMenu AddToBag");
         Assert.Equal(10, Inventory.StoneFencing);
         Play.Run("ui FencingManager SetAction true", "ui FencingManager SetFenceLevel 1");
-        OnPlots("ToggleFencing", null, 3, 0, 4, 0, 5, 0, 3, 1);
+        Play.OnPlots("ToggleFencing", "wait 0", 3, 0, 4, 0, 5, 0, 3, 1);
         Assert.True(FencingManager.Instance.CheckFencing(5, 0));
         Assert.False(FencingManager.Instance.CheckFencing(3, 1));
         Assert.Contains("Fence cannot be placed here", Play.Show("FarmUI"));
         Assert.Equal(7, Inventory.StoneFencing);
 
         Play.Run("ui FencingManager SetAction false");
-        OnPlots("ToggleFencing", null, 4, 0);
+        Play.OnPlots("ToggleFencing", "wait 0", 4, 0);
         Assert.False(FencingManager.Instance.CheckFencing(4, 0));
         Assert.Equal(8, Inventory.StoneFencing);
         Play.NoErrors();
