@@ -76,8 +76,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine); }
 
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
     }
 }

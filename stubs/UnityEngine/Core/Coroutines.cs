@@ -20,7 +20,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly List<IEnumerator> stack = new List<IEnumerator>();
         internal bool finished;
         internal int lastStepFrame;
@@ -30,7 +29,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Add(routine);
         }
     }
@@ -127,14 +125,6 @@ namespace UnityEngine
         internal static void Stop(MonoBehaviour owner, Coroutine c)
         {
             if (c != null && ReferenceEquals(c.owner, owner)) c.finished = true;
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in running)
-            {
-                if (ReferenceEquals(c.owner, owner) && ReferenceEquals(c.routine, routine)) c.finished = true;
-            }
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -46,7 +47,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.timeD += Time.deltaTime;
-            Time.unscaledD += FrameStep;
             Input.BeginFrame();
             Lifecycle.RunUpdates();
             Coroutines.Tick();
@@ -147,6 +147,10 @@ namespace UnityEngine
             Serialization.Clear();
             Time.Reset();
             Input.Reset();
+            EventSystem.ResetState();
+            Physics.ResetState();
+            RenderSettings.ResetState();
+            Screen.fullScreen = true;
             PlayerPrefs.ForgetCache();
             QuitRequested = false;
             Errors.Clear();

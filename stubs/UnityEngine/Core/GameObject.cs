@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal readonly long order;
         internal bool prefabRoot;
         internal bool dontDestroyOnLoad;
         bool active = true;
@@ -18,15 +17,8 @@ namespace UnityEngine
         public GameObject(string name) : this(name, (Type[])null) { }
 
         public GameObject(string name, params Type[] components)
+            : this(name, components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform())
         {
-            this.name = name;
-            order = Lifecycle.NextOrder();
-            bool rect = components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0;
-            tr = rect ? new RectTransform() : new Transform();
-            tr.go = this;
-            this.components.Add(tr);
-            Lifecycle.Register(this);
-            Lifecycle.Register(tr);
             if (components != null)
             {
                 foreach (Type t in components)
@@ -36,11 +28,10 @@ namespace UnityEngine
             }
         }
 
-        // Used by Instantiate: a bare object whose transform is of the given type.
+        // A bare object with that transform (Instantiate gives it one of the original's type).
         internal GameObject(string name, Transform transform)
         {
             this.name = name;
-            order = Lifecycle.NextOrder();
             tr = transform;
             tr.go = this;
             components.Add(tr);

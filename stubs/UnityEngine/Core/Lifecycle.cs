@@ -10,9 +10,6 @@ namespace UnityEngine
 {
     internal static class Lifecycle
     {
-        const BindingFlags InstanceAll = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
-        static long orderCounter;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static int version;          // changes whenever the set of scene components may have changed
@@ -28,8 +25,6 @@ namespace UnityEngine
             public MethodInfo Awake, Start, Update, LateUpdate, OnEnable, OnDisable, OnDestroy;
         }
 
-        internal static long NextOrder() { return ++orderCounter; }
-
         internal static void Register(GameObject go) { objects.Add(go); version++; }
 
         internal static void Register(Component c) { components.Add(c); version++; }
@@ -44,16 +39,10 @@ namespace UnityEngine
             return list;
         }
 
-        static List<MonoBehaviour> SceneBehaviours()
-        {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (Component c in components)
-            {
-                MonoBehaviour mb = c as MonoBehaviour;
-                if (!ReferenceEquals(mb, null) && !mb.destroyed && !mb.go.IsPrefab) list.Add(mb);
-            }
-            return list;
-        }
+        // The scene's live behaviours in creation order, as EngineHost.All keeps them: a list taken when
+        // this is called and never changed afterwards, so a behaviour added during a loop over it waits
+        // for the next one.
+        static IEnumerable<MonoBehaviour> SceneBehaviours() { return EngineHost.All<MonoBehaviour>(); }
 
         // ---- messages ----
 
@@ -83,7 +72,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                foreach (MethodInfo mi in t.GetMethods(InstanceAll))
+                foreach (MethodInfo mi in t.GetMethods(Serialization.InstanceAll))
                 {
                     if (mi.Name == name && mi.GetParameters().Length == parameterCount && !mi.IsGenericMethodDefinition) return mi;
                 }
@@ -199,18 +188,8 @@ namespace UnityEngine
         {
             MonoBehaviour mb = b as MonoBehaviour;
             if (ReferenceEquals(mb, null) || mb.destroyed || loading || !mb.awakened) return;
-            if (mb.enabled)
-            {
-                if (!mb.running && mb.go.activeInHierarchy && !mb.go.IsPrefab)
-                {
-                    mb.running = true;
-                    Call(mb, MessagesOf(mb.GetType()).OnEnable);
-                }
-            }
-            else
-            {
-                Disable(mb);
-            }
+            if (mb.enabled) AwakeAndEnable(mb);
+            else Disable(mb);
         }
 
         internal static void ParentChanged(GameObject go, bool wasActive, bool wasPrefab)
@@ -253,7 +232,7 @@ namespace UnityEngine
             go.components.Add(c);
             Register(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if (!ReferenceEquals(mb, null) && !loading && go.activeInHierarchy && !go.IsPrefab) AwakeAndEnable(mb);
+            if (!ReferenceEquals(mb, null) && !loading) AwakeAndEnable(mb);
             return c;
         }
 
@@ -271,12 +250,6 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-
-        static readonly HashSet<Type> engineBases = new HashSet<Type>
-        {
-            typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform),
-            typeof(ScriptableObject),
-        };
 
         internal static Object Clone(Object original, Transform parent)
         {
@@ -309,7 +282,7 @@ namespace UnityEngine
                 rt.localPos = st.position;
                 rt.localRot = st.rotation;
             }
-            if (!loading && root.activeInHierarchy && !root.IsPrefab) ActivateTree(root);
+            Activated(root);
             return map[original];
         }
 
@@ -359,9 +332,9 @@ namespace UnityEngine
         {
             Behaviour fb = from as Behaviour;
             if (fb != null) ((Behaviour)to).SetEnabledQuietly(fb.enabled);
-            for (Type t = from.GetType(); t != null && !engineBases.Contains(t); t = t.BaseType)
+            for (Type t = from.GetType(); t != null && !Serialization.IsEngineBase(t); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields(InstanceAll))
+                foreach (FieldInfo f in t.GetFields(Serialization.InstanceAll))
                 {
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
@@ -450,31 +423,29 @@ namespace UnityEngine
         {
             if (!Object.Alive(obj)) return;
             GameObject go = obj as GameObject;
-            if (!ReferenceEquals(go, null)) { DestroyTree(go, true); return; }
+            if (!ReferenceEquals(go, null)) { DestroyTree(go); return; }
             Component c = obj as Component;
             if (!ReferenceEquals(c, null)) { DestroyComponent(c); return; }
             obj.destroyed = true;
         }
 
-        internal static void DestroyTree(GameObject go, bool callMessages)
+        // OnDisable (with the coroutines) down an active tree, OnDestroy for every awake behaviour, then
+        // the tree is gone; coroutines started meanwhile stop with it.
+        internal static void DestroyTree(GameObject go)
         {
             List<GameObject> tree = new List<GameObject>();
             CollectTree(go, tree);
-            if (callMessages)
+            if (go.activeInHierarchy && !go.IsPrefab) Deactivated(go);
+            foreach (GameObject g in tree)
             {
-                if (go.activeInHierarchy && !go.IsPrefab) Deactivated(go);
-                foreach (GameObject g in tree)
+                foreach (Component c in g.components.ToArray())
                 {
-                    foreach (Component c in g.components.ToArray())
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if (ReferenceEquals(mb, null)) continue;
+                    if (mb.awakened && !mb.destroyed)
                     {
-                        MonoBehaviour mb = c as MonoBehaviour;
-                        if (ReferenceEquals(mb, null)) continue;
-                        Coroutines.StopAll(mb);
-                        if (mb.awakened && !mb.destroyed)
-                        {
-                            mb.awakened = false;
-                            Call(mb, MessagesOf(mb.GetType()).OnDestroy);
-                        }
+                        mb.awakened = false;
+                        Call(mb, MessagesOf(mb.GetType()).OnDestroy);
                     }
                 }
             }
@@ -533,19 +504,19 @@ namespace UnityEngine
 
         internal static void RunUpdates()
         {
-            foreach (MonoBehaviour mb in RunStarts())
+            RunStarts();
+            foreach (MonoBehaviour mb in SceneBehaviours())
             {
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, MessagesOf(mb.GetType()).Update);
             }
         }
 
         // Start of each awake, enabled script not yet started: before its first Update, and before the
-        // physics step that reports its triggers. Returns the behaviours it went through.
-        internal static List<MonoBehaviour> RunStarts()
+        // physics step that reports its triggers.
+        internal static void RunStarts()
         {
             if (sweepNeeded) SweepPending();
-            List<MonoBehaviour> behaviours = SceneBehaviours();
-            foreach (MonoBehaviour mb in behaviours)
+            foreach (MonoBehaviour mb in SceneBehaviours())
             {
                 if (!mb.started && mb.awakened && !mb.destroyed && mb.isActiveAndEnabled)
                 {
@@ -553,7 +524,6 @@ namespace UnityEngine
                     Call(mb, MessagesOf(mb.GetType()).Start);
                 }
             }
-            return behaviours;
         }
 
         internal static void RunLateUpdates()
@@ -572,7 +542,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
             {
                 if (go.destroyed || go.transform.parentTransform != null || go.prefabRoot || go.dontDestroyOnLoad) continue;
-                DestroyTree(go, true);
+                DestroyTree(go);
             }
             Prune();
             loading = true;
@@ -611,23 +581,16 @@ namespace UnityEngine
             if (type.Assembly != engine || type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
             string ns = type.Namespace ?? "";
             if (!ns.StartsWith("UnityEngine", StringComparison.Ordinal) && !ns.StartsWith("TMPro", StringComparison.Ordinal)) return null;
-            bool ui = owner is RectTransform;
-            if (type == typeof(GameObject))
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-                go.transform.SetParent(owner, false);
-                return go;
-            }
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                bool rect = ui || type == typeof(RectTransform);
+                bool rect = owner is RectTransform || type == typeof(RectTransform);
                 GameObject go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
                 go.transform.SetParent(owner, false);
+                if (type == typeof(GameObject)) return go;
                 if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
                 return go.AddComponent(type);
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(type)) return null;
-            return Serialization.ArtPlaceholder(type, name);
+            return Serialization.IsArtType(type) ? Serialization.ArtPlaceholder(type, name) : null;
         }
 
         internal static void ResetAll()

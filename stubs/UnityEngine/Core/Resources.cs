@@ -11,11 +11,12 @@ namespace UnityEngine
 {
     internal static class Serialization
     {
-        const BindingFlags InstanceAll = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        internal const BindingFlags InstanceAll = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
         static readonly Dictionary<string, Object> artCache = new Dictionary<string, Object>();
 
-        static bool IsEngineBase(Type t)
+        // Where a walk up a script's (or asset's) class chain stops: the engine's own fields are not the script's.
+        internal static bool IsEngineBase(Type t)
         {
             return t == typeof(object) || t == typeof(Object) || t == typeof(ScriptableObject) || t == typeof(Component)
                 || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ValueType);
@@ -221,8 +222,7 @@ namespace UnityEngine
             {
                 string name = e.GetString();
                 Object o;
-                if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) o = Load(name, t);
-                else if (typeof(ScriptableObject).IsAssignableFrom(t)) o = Load(name, t);
+                if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t)) o = Load(name, t);
                 else o = Serialization.IsArtType(t) ? Serialization.ArtPlaceholder(t, name) : null;
                 if (ReferenceEquals(o, null)) throw Error(file, where + ": no " + t.Name + " named \"" + name + "\"");
                 return o;

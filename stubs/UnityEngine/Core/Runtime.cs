@@ -1,13 +1,11 @@
 // Stand-in for the Unity engine: Time, Random, Debug, Application, SceneManager and UnityEngine.Windows.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
     public static class Time
     {
         internal static double timeD;
-        internal static double unscaledD;
         static float scale = 1f;
 
         public static float timeScale
@@ -23,13 +21,11 @@ namespace UnityEngine
         public static float deltaTime { get { return EngineHost.FrameStep * scale; } }
         public static float unscaledDeltaTime { get { return EngineHost.FrameStep; } }
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
             timeD = 0;
-            unscaledD = 0;
             scale = 1f;
             frameCount = 0;
         }
@@ -117,9 +113,5 @@ namespace UnityEngine.Windows
 {
     public static class CrashReporting
     {
-        public static string crashReportFolder
-        {
-            get { return Path.Combine(EngineHost.PersistentDataPath, "CrashReports"); }
-        }
     }
 }

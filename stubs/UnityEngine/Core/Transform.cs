@@ -23,12 +23,6 @@ namespace UnityEngine
 
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRot.eulerAngles; }
-            set { localRot = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }

@@ -1,15 +1,11 @@
 // Stand-in for the Unity engine: an Animator with parameters and a tiny state machine ("Idle" plus short named states).
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string stateName;
-
         public float length { get; internal set; }
-        public bool IsName(string name) { return name == stateName; }
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -29,70 +25,39 @@ namespace UnityEngine
 
         public float stateLength = 0.5f;
 
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        Dictionary<string, int> ints = new Dictionary<string, int>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, List<StateMachineBehaviour>> states = new Dictionary<string, List<StateMachineBehaviour>>();
-        List<string> pending = new List<string>();
+        // Instantiate would share the dictionaries with the original (Lifecycle.Remap copies only arrays
+        // and lists), but no animator is cloned: the scenes build them and no prefab holds one.
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, List<StateMachineBehaviour>> states = new Dictionary<string, List<StateMachineBehaviour>>();
+        readonly List<string> pending = new List<string>();
         string current;
         float elapsed;
-        // Instantiate copies fields, so a clone would share these collections: the first use by an
-        // animator that does not own them yet gives it its own copies (and its own behaviours).
-        object ownerToken;
-        static readonly ConditionalWeakTable<Animator, object> owners = new ConditionalWeakTable<Animator, object>();
-
-        void Own()
-        {
-            if (owners.TryGetValue(this, out object token) && ReferenceEquals(token, ownerToken)) return;
-            ownerToken = new object();
-            owners.AddOrUpdate(this, ownerToken);
-            bools = new Dictionary<string, bool>(bools);
-            ints = new Dictionary<string, int>(ints);
-            floats = new Dictionary<string, float>(floats);
-            var copy = new Dictionary<string, List<StateMachineBehaviour>>();
-            foreach (var kv in states)
-            {
-                var list = new List<StateMachineBehaviour>();
-                foreach (StateMachineBehaviour b in kv.Value) list.Add(b != null ? Object.Instantiate(b) : null);
-                copy[kv.Key] = list;
-            }
-            states = copy;
-            pending = new List<string>(pending);
-        }
 
         public void AddBehaviour(string state, StateMachineBehaviour behaviour)
         {
-            Own();
             if (!states.TryGetValue(state, out List<StateMachineBehaviour> list))
                 states[state] = list = new List<StateMachineBehaviour>();
             list.Add(behaviour);
         }
 
-        public bool GetBool(string name) { Own(); return bools.TryGetValue(name, out bool v) && v; }
-        public void SetBool(string name, bool value) { Own(); bools[name] = value; }
-        public float GetFloat(string name) { Own(); return floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetFloat(string name, float value) { Own(); floats[name] = value; }
-        public int GetInteger(string name) { Own(); return ints.TryGetValue(name, out int v) ? v : 0; }
+        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
+        public void SetBool(string name, bool value) { bools[name] = value; }
 
+        // Only starts or cancels the state of that name: nothing reads integer parameters back.
         public void SetInteger(string name, int value)
         {
-            Own();
-            ints[name] = value;
             if (value == 0) pending.Remove(name);
             else if (states.ContainsKey(name) && name != current && !pending.Contains(name)) pending.Add(name);
         }
 
         public void SetTrigger(string name)
         {
-            Own();
             if (!pending.Contains(name)) pending.Add(name);
         }
 
-        public void ResetTrigger(string name) { Own(); pending.Remove(name); }
-
         AnimatorStateInfo Info(string state)
         {
-            return new AnimatorStateInfo { stateName = state, length = state == IdleState ? 0f : stateLength };
+            return new AnimatorStateInfo { length = state == IdleState ? 0f : stateLength };
         }
 
         void Call(string state, int which)
@@ -110,7 +75,6 @@ namespace UnityEngine
 
         void Step(float dt)
         {
-            Own();
             if (current == null)
             {
                 current = IdleState;

@@ -14,44 +14,31 @@ namespace UnityEngine
     {
         float vol = 1f;
         bool playing;
-        bool paused;
-        float startedAt;   // Time.time when playback (re)started
-        float pausedTime;  // play position kept while paused
+        float startedAt;   // Time.time when playback started
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get { return vol; } set { vol = Math.Clamp(value, 0f, 1f); } }
 
-        float Position { get { return paused ? pausedTime : Time.time - startedAt; } }
-
         public bool isPlaying
         {
             get
             {
-                if (!playing || paused) return false;
+                if (!playing) return false;
                 if (loop || clip == null) return true;
-                return Position < clip.length;
+                return Time.time - startedAt < clip.length;
             }
         }
 
         public void Play()
         {
             playing = true;
-            paused = false;
             startedAt = Time.time;
         }
 
         public void Stop()
         {
             playing = false;
-            paused = false;
-        }
-
-        public void Pause()
-        {
-            if (!playing || paused) return;
-            pausedTime = Position;
-            paused = true;
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the legacy Input class and the Input System's actions, fed by the host.
 using System;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 
 namespace UnityEngine
@@ -33,17 +32,12 @@ namespace UnityEngine
             InputState.EndFrame(unscaledDeltaTime);
         }
 
-        // For EngineHost.Reset: forgets all input (mouse, clicks, held actions, hovered UI) and the
-        // periphery's other static state (trigger contacts, render settings, screen).
+        // For EngineHost.Reset: forgets all input (mouse, clicks, held actions).
         public static void Reset()
         {
             mouse = Vector3.zero;
             clickPending = clickNow = false;
             InputState.Clear();
-            EventSystem.ResetState();
-            Physics.ResetState();
-            RenderSettings.ResetState();
-            Screen.fullScreen = true;
         }
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
 
@@ -96,11 +95,6 @@ namespace UnityEngine
             for (int i = 0; i < names.Length; i++)
                 if (names[i] != null && names[i] == layerName) return i;
             return -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < names.Length ? (names[layer] ?? "") : "";
         }
 
         public static int GetMask(params string[] layerNames)
@@ -266,8 +260,8 @@ namespace UnityEngine
 
         static void Send(Collider self, string method, Collider other)
         {
-            if (self == null || self.gameObject == null || !self.gameObject.activeInHierarchy) return;
-            EngineHost.SendMessageTo(self.gameObject, method, other);
+            // SendMessage skips a destroyed object and inactive or disabled behaviours itself.
+            if (self != null) EngineHost.SendMessageTo(self.gameObject, method, other);
         }
     }
 }

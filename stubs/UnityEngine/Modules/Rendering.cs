@@ -18,18 +18,17 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class Renderer : Component
     {
-        // Replaced, never changed in place, so clones made by Instantiate do not share changes.
+        // Changed in place: Instantiate gives a clone its own copy of the array (Lifecycle.Remap).
         Material[] mats = new Material[1];
 
         public bool enabled { get; set; } = true;
 
         // Materials are shared, not instanced per renderer.
-        public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { Material[] m = mats.Length > 0 ? (Material[])mats.Clone() : new Material[1]; m[0] = value; mats = m; } }
+        public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
         public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = value != null ? (Material[])value.Clone() : new Material[0]; } }
     }
@@ -39,7 +38,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public float intensity { get; set; } = 1f;
     }
 
     public static class RenderSettings
@@ -65,16 +63,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in EngineHost.All<Camera>())
-                    if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {

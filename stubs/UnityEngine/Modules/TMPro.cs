@@ -48,17 +48,9 @@ namespace TMPro
             set { val = opts.Count == 0 ? value : System.Math.Clamp(value, 0, opts.Count - 1); }
         }
 
-        public void ClearOptions()
-        {
-            opts = new List<OptionData>();
-            val = 0;
-        }
-
         public void AddOptions(List<string> optionTexts)
         {
-            List<OptionData> copy = new List<OptionData>(opts);
-            foreach (string t in optionTexts) copy.Add(new OptionData(t));
-            opts = copy;
+            foreach (string t in optionTexts) opts.Add(new OptionData(t));
         }
     }
 }

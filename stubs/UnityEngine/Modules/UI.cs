@@ -10,10 +10,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        float fill = 1f;
-
         public Sprite sprite { get; set; }
-        public float fillAmount { get { return fill; } set { fill = Math.Clamp(value, 0f, 1f); } }
     }
 
     public class Selectable : MonoBehaviour
@@ -61,7 +58,6 @@ namespace UnityEngine.UI
     {
         public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
 
-        public FitMode horizontalFit { get; set; }
         public FitMode verticalFit { get; set; }
     }
 }
