@@ -384,6 +384,9 @@ public class FarmPlot : MonoBehaviour
             mound.SetActive(false);
         }
         trap = Instantiate(CrittersManager.Instance.Trap[data.trapID - 1]);
+        // The saved level goes in first, so Initialize reads that level's stats; the saved oil and
+        // parts are restored after it.
+        trap.LoadTrap(data.upgradeLevel, 0, 0);
         trap.Initialize(this);
         trap.transform.position = transform.position;
         trap.transform.SetParent(transform);

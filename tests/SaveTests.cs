@@ -14,9 +14,9 @@ public class SaveTests
     {
         Random.InitState(5);
         Play.NewFarm("Clover", 2);
-        // $25, a sale of 4 Good lettuces ($9 x 4 x 1.25 = $45) and a dog from the dev menu, a Whirl
-        // trap on plot (5,0), a radish on plot (4,0).
-        Play.Dev("wait 0.1", "type MoneyInput 25", "set HarvestTypeInput 2", "set HarvestQualityInput 3",
+        // $85, a sale of 4 Good lettuces ($9 x 4 x 1.25 = $45) and a dog from the dev menu, a Whirl
+        // trap on plot (5,0) upgraded once ($60), a radish on plot (4,0).
+        Play.Dev("wait 0.1", "type MoneyInput 85", "set HarvestTypeInput 2", "set HarvestQualityInput 3",
             "type HarvestAmountInput 4", "type CritterCountInput 0", "ui DevMenu AddToBag", "type DogInput 1", "ui DevMenu ToggleAnimal 1",
             "ui DevMenu ChangeCritterCount");
         Play.Run("wait 0.1", "ui FarmUI ToggleWeeding");
@@ -25,7 +25,9 @@ public class SaveTests
         Play.ClickPlot(4, 0);
         Play.Run("wait 1", "ui FarmUI ToggleTinkering", "ui TrapButton(Clone)#1 SelectTrap");
         Play.ClickPlot(5, 0);
-        Play.Run("wait 1", "ui FarmUI ToggleTillEarth");
+        Play.Run("wait 1", "ui FarmUI ToggleTinkering");
+        Play.ClickPlot(5, 0);
+        Play.Run("ui TrapInfoPanel Upgrade", "key Escape", "wait 0.1", "ui FarmUI ToggleTillEarth");
         Play.ClickPlot(4, 0);
         Play.Run("wait 1", "ui FarmUI TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed");
         Play.ClickPlot(4, 0);
@@ -54,6 +56,8 @@ public class SaveTests
         Assert.True(Play.Plot(4, 0).isPlanted);
         Assert.Equal(Enums.CROPS.Radish, Play.Plot(4, 0).CropType);
         Assert.Equal(Enums.TRAPS.Whirl, Play.Plot(5, 0).Trap);
+        // The loaded trap works at its saved level 1 (issue 26): its blades wear level 1's material.
+        Assert.Equal("Whirl_Blades_Level1", Play.Plot(5, 0).PlacedTrap.transform.GetChild(1).GetComponent<Renderer>().material.name);
         HarvestLedgerEntry sale = Inventory.HarvestLedger.Single();
         Assert.Equal(Enums.CROPS.Lettuce, sale.CropType);
         Assert.Equal(Enums.QUALITY_LEVEL.Good, sale.Quality);
