@@ -65,8 +65,8 @@ public class FieldData
         int length = Constants.FARM_LENGTH;
         int width = Constants.FARM_WIDTH;
 
-        //Reinitialize the data arrays if null
-        if (farmPlots == null || farmPlots.Length == 0)
+        //Reinitialize the data arrays if null or not the farm's size
+        if (farmPlots == null || farmPlots.Length != length || farmPlots[0].Length != width)
         {
             InitializeFieldData();
         }
@@ -170,8 +170,8 @@ public class FieldData
         int length = Constants.FARM_LENGTH;
         int width = Constants.FARM_WIDTH;
 
-        //Reinitialize the data arrays if null
-        if (fencing == null || fencing.Length == 0)
+        //Reinitialize the data arrays if null or not the farm's size
+        if (fencing == null || fencing.Length != length || fencing[0].Length != width)
         {
             InitializeFenceData();
         }

@@ -40,6 +40,7 @@ public static class Inventory
         SeedInventory = new List<SeedPack>();
         TrapInventory = new List<TrapInfo>();
         Order = new List<KeyValuePair<string, int>>();
+        lastSeedPack = null;
         Energy = Constants.DAILY_ENERGY;
         Water = Constants.MAX_WATER;
     }

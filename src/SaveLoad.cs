@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -94,6 +96,7 @@ public static class SaveLoad
 		catch(System.Exception e)
 		{
 			Debug.Log("<color=red>Farm save error: </color>" + e.Message + "\n" + e.StackTrace);
+			return false;
 		}
 
 		try
@@ -105,19 +108,16 @@ public static class SaveLoad
 			Directory.CreateDirectory(farmSlotPath);
 
 			// Write FarmData save to File
-			FileStream file = new FileStream(Path.Combine(farmSlotPath, "FarmData.dat"), FileMode.Create);
-			bf_Data.Serialize(file, SaveData.FarmData);
-			file.Close();
+			using(FileStream file = new FileStream(Path.Combine(farmSlotPath, "FarmData.dat"), FileMode.Create))
+				bf_Data.Serialize(file, SaveData.FarmData);
 
 			// Write FieldData save to File
-			file = new FileStream(Path.Combine(farmSlotPath, "FieldData.dat"), FileMode.Create);
-			bf_Data.Serialize(file, SaveData.FieldData);
-			file.Close();
+			using(FileStream file = new FileStream(Path.Combine(farmSlotPath, "FieldData.dat"), FileMode.Create))
+				bf_Data.Serialize(file, SaveData.FieldData);
  
 			// Write EventData save to File
-			file = new FileStream(Path.Combine(farmSlotPath, "EventData.dat"), FileMode.Create);
-			bf_Data.Serialize(file, SaveData.EventData);
-			file.Close();
+			using(FileStream file = new FileStream(Path.Combine(farmSlotPath, "EventData.dat"), FileMode.Create))
+				bf_Data.Serialize(file, SaveData.EventData);
  
 			// UPDATE SAVE SLOT INFO
 			saveSlotInfos[CurrentSaveSlot].CurrentDay   = SaveData.FarmData.CurrentDay;
@@ -159,13 +159,13 @@ public static class SaveLoad
 			// Load file if path is valid
 			if(Directory.Exists(farmPath))
 			{
-				BinaryFormatter bf_Data = new BinaryFormatter();
+				BinaryFormatter bf_Data = new BinaryFormatter { Binder = new SaveBinder() };
 
 				// Read FarmData save from File
 				string farmDataPath = Path.Combine(farmPath, "FarmData.dat");
 				if(File.Exists(farmDataPath))
 				{
-					FileStream file = new FileStream(farmDataPath, FileMode.Open);
+					using FileStream file = new FileStream(farmDataPath, FileMode.Open);
 					SaveData.FarmData = (FarmData)bf_Data.Deserialize(file);
 					file.Close();
 				}
@@ -174,7 +174,7 @@ public static class SaveLoad
 				string fieldDataPath = Path.Combine(farmPath, "FieldData.dat");
 				if(File.Exists(fieldDataPath))
 				{
-					FileStream file = new FileStream(fieldDataPath, FileMode.Open);
+					using FileStream file = new FileStream(fieldDataPath, FileMode.Open);
 					SaveData.FieldData = (FieldData)bf_Data.Deserialize(file);
 					file.Close();
 				}
@@ -183,7 +183,7 @@ public static class SaveLoad
 				string eventDataPath = Path.Combine(farmPath, "EventData.dat");
 				if(File.Exists(eventDataPath))
 				{
-					FileStream file = new FileStream(eventDataPath, FileMode.Open);
+					using FileStream file = new FileStream(eventDataPath, FileMode.Open);
 					SaveData.EventData = (EventData)bf_Data.Deserialize(file);
 					file.Close(); 
 				}
@@ -243,7 +243,7 @@ public static class SaveLoad
 	{
 		BinaryFormatter bf_Data = new BinaryFormatter();
 
-		FileStream file = new FileStream(Path.Combine(Application.persistentDataPath, "SaveInfo.dat"), FileMode.Create);
+		using FileStream file = new FileStream(Path.Combine(Application.persistentDataPath, "SaveInfo.dat"), FileMode.Create);
 		bf_Data.Serialize(file, saveSlotInfos);
 
 		file.Close();
@@ -255,9 +255,9 @@ public static class SaveLoad
 
 		if(File.Exists(path))
 		{
-			BinaryFormatter bf_Data = new BinaryFormatter();
+			BinaryFormatter bf_Data = new BinaryFormatter { Binder = new SaveBinder() };
 
-			FileStream file = new FileStream(path, FileMode.Open);
+			using FileStream file = new FileStream(path, FileMode.Open);
 			saveSlotInfos = (List<SaveSlotInfo>)bf_Data.Deserialize(file);
 
 			file.Close();
@@ -273,11 +273,34 @@ public static class SaveLoad
 			}
 
 			BinaryFormatter bf_Data = new BinaryFormatter();
-			FileStream		file = new FileStream(path, FileMode.Create);
+			using FileStream		file = new FileStream(path, FileMode.Create);
 			bf_Data.Serialize(file, saveSlotInfos);
 			file.Close();
 		}
 
 		Debug.Log("<color=green>Save Meta Info Loaded:</color> " + saveSlotInfos.Count + " slots loaded");
+	}
+
+	// Admits only the types that saves hold, so a save file cannot make any other object.
+	private class SaveBinder : SerializationBinder
+	{
+		private static readonly HashSet<Type> saveTypes = new HashSet<Type>
+		{
+			typeof(FarmData), typeof(HarvestBundleData), typeof(HarvestEntryData), typeof(TrapInfoData),
+			typeof(List<HarvestBundleData>), typeof(List<HarvestEntryData>), typeof(List<TrapInfoData>),
+			typeof(FieldData), typeof(FieldDataPlot), typeof(FieldDataPlot[]), typeof(FieldDataCrop), typeof(FieldDataTrap), typeof(FieldDataWeed),
+			typeof(List<FieldDataCrop>), typeof(List<FieldDataTrap>), typeof(List<FieldDataWeed>),
+			typeof(EventData), typeof(SaveSlotInfo), typeof(List<SaveSlotInfo>),
+			typeof(KeyValuePair<int, int>), typeof(KeyValuePair<string, int>), typeof(KeyValuePair<string, byte>), typeof(KeyValuePair<int, byte>), typeof(KeyValuePair<int, bool>),
+			typeof(List<KeyValuePair<int, int>>), typeof(List<KeyValuePair<string, int>>), typeof(List<KeyValuePair<string, byte>>), typeof(List<KeyValuePair<int, byte>>), typeof(List<KeyValuePair<int, bool>>)
+		};
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if(!saveTypes.Contains(type))
+				throw new SerializationException("Type " + typeName + " is not part of a save.");
+			return type;
+		}
 	}
 }

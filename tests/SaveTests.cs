@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -103,6 +105,92 @@ public class SaveTests
         Assert.Null(FarmPlotManager.Instance);
         Assert.NotNull(MainMenuController.Instance);
         Assert.Contains("ErrorText: An error occured. Could not load save slot.", Play.Show("MainMenu"));
+        Play.NoErrors();
+    }
+
+    /// <summary>Issue 33: a save file holding an object of a type that saves do not hold fails to load, and the object is
+    /// never made.</summary>
+    [Fact]
+    public void LoadingASaveHoldingAnotherType_ShowsTheErrorLine_AndDoesNotMakeIt()
+    {
+        Play.NewFarm("Clover");
+        using (FileStream file = File.Create(Path.Combine(Play.DataPath, "SaveSlot0", "FarmData.dat")))
+        {
+            new BinaryFormatter().Serialize(file, new NotASave());
+        }
+        NotASave.Made = false;
+
+        Play.Restart();
+        string output = Play.Run("ui MainMenu ToggleLoadGame", "ui SaveSlotButton#0 Interact", "wait 0.2");
+        Assert.Contains("is not part of a save", output);
+        Assert.False(NotASave.Made);
+        Assert.Contains("ErrorText: An error occured. Could not load save slot.", Play.Show("MainMenu"));
+        Play.NoErrors();
+    }
+
+    [System.Serializable]
+    public class NotASave
+    {
+        public static bool Made;
+
+        [OnDeserialized]
+        private void Deserialized(StreamingContext context)
+        {
+            Made = true;
+        }
+    }
+
+    /// <summary>Issue 33: a save whose plot and fence grids are smaller than the farm (one row short) is saved at the
+    /// farm's size at dawn, so a crop planted after loading it is there at the next load.</summary>
+    [Fact]
+    public void ASaveWithSmallerGrids_IsSavedAtTheFarmsSizeAtDawn()
+    {
+        Random.InitState(5);
+        Play.NewFarm("Clover");
+        string path = Path.Combine(Play.DataPath, "SaveSlot0", "FieldData.dat");
+        FieldData field;
+        using (FileStream file = File.OpenRead(path))
+        {
+            field = (FieldData)new BinaryFormatter().Deserialize(file);
+        }
+        field.farmPlots = field.farmPlots.Take(Constants.FARM_LENGTH - 1).ToArray();
+        field.fencing = field.fencing.Take(Constants.FARM_LENGTH - 1).ToArray();
+        using (FileStream file = File.Create(path))
+        {
+            new BinaryFormatter().Serialize(file, field);
+        }
+
+        Play.Restart();
+        Play.Run("ui MainMenu ToggleLoadGame", "ui SaveSlotButton#0 Interact", "wait 0.2", "ui FarmUI GetDayConfirmation");
+        Play.Dev("wait 0.1", "type CritterCountInput 0", "ui DevMenu ChangeCritterCount");
+        Play.OnPlots("ToggleTillEarth", null, 4, 0);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 0);
+        Play.Run("ui FarmUI SkipDay", "wait 0.5", "ui FarmUI SkipDay", "wait 60");
+        Assert.Contains("SAVED!", Play.Show("FarmUI"));
+
+        Play.Restart();
+        Play.Run("ui MainMenu ToggleLoadGame", "ui SaveSlotButton#0 Interact", "wait 0.2", "ui FarmUI GetDayConfirmation");
+        Assert.Equal(Enums.CROPS.Radish, Play.Plot(4, 0).CropType);
+        Play.NoErrors();
+    }
+
+    /// <summary>Issue 33: after a load from the pause menu, planting takes the seed from the loaded inventory, not from
+    /// the pack planted from before the load.</summary>
+    [Fact]
+    public void PlantingAfterALoad_TakesTheSeedFromTheLoadedInventory()
+    {
+        Play.NewFarm("Clover");
+        Play.OnPlots("ToggleTillEarth", null, 4, 0);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 0);
+        Assert.Equal(4, Inventory.GetSeed(Enums.CROPS.Radish).Count);
+
+        Play.Run("ui FarmUI OpenPauseMenu", "ui PauseMenu ToggleLoadGame", "ui SaveSlotButton#0 Interact", "wait 0.2",
+            "ui FarmUI GetDayConfirmation");
+        Assert.Equal(5, Inventory.GetSeed(Enums.CROPS.Radish).Count);
+        Play.OnPlots("ToggleTillEarth", null, 4, 0);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 0);
+        Assert.Equal(Enums.CROPS.Radish, Play.Plot(4, 0).CropType);
+        Assert.Equal(4, Inventory.GetSeed(Enums.CROPS.Radish).Count);
         Play.NoErrors();
     }
 }
