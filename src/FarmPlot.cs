@@ -375,14 +375,14 @@ public class FarmPlot : MonoBehaviour
     /// <param name="data">Data spit out by the datahandler script to initialize the needed values</param>
     public void LoadTrap(FieldDataTrap data)
     {
-        // A trap plot is never tilled, so any saved till state is undone, including hiding the
-        // grass.
+        // A trap plot is never tilled, so any saved till state is undone, and the grass is hidden
+        // under the trap.
         if (isTilled)
         {
             isTilled = false;
-            grass.SetActive(false);
             mound.SetActive(false);
         }
+        grass.SetActive(false);
         trap = Instantiate(CrittersManager.Instance.Trap[data.trapID - 1]);
         // The saved level goes in first, so Initialize reads that level's stats; the saved oil and
         // parts are restored after it.
@@ -513,11 +513,10 @@ public class FarmPlot : MonoBehaviour
         if (isPlanted)
         {
             int waterDrain = FarmPlotManager.Instance.DrainWater(x, y, currentCrop);
-            // The check uses the unrounded product while the addition below truncates to int, so a
-            // total that lands exactly on 100 after truncation kills the crop without this log
-            // line. For example, stress 95 and a drain of 5 at modifier 1.0 gives 100: no log, but
-            // StressLevel reaches 100 and the crop dies.
-            if (StressLevel + waterDrain * Global.StressModifier > 100)
+            // The check uses the unrounded product while the addition below truncates to int; both
+            // reach 100 together, the stress at which the setter kills the crop. For example, stress
+            // 95 and a drain of 5 at modifier 1.0 gives 100: logged, and the crop dies.
+            if (StressLevel + waterDrain * Global.StressModifier >= 100)
             {
                 FarmLog.AddLine(FarmLog.LogAction.CROP_DEATH, "ID: " + CropIndex.ToString(), "X: " + x.ToString(), "Y: " + y.ToString(), CropType.ToString(), "Reason: Not enough water");
             }
@@ -529,7 +528,7 @@ public class FarmPlot : MonoBehaviour
             if (CropType != Enums.CROPS.None)
             {
                 int nutrientDrain = FarmPlotManager.Instance.DrainNutrients(x, y, currentCrop);
-                if (StressLevel + nutrientDrain * Global.StressModifier > 100)
+                if (StressLevel + nutrientDrain * Global.StressModifier >= 100)
                 {
                     FarmLog.AddLine(FarmLog.LogAction.CROP_DEATH, "ID: " + CropIndex.ToString(), "X: " + x.ToString(), "Y: " + y.ToString(), CropType.ToString(), "Reason: Not enough nutrients");
                 }
@@ -567,7 +566,7 @@ public class FarmPlot : MonoBehaviour
             {
                 // Stress grows with the distance outside the crop's water band. For example, a
                 // limit of 40, water at 25 and a modifier of 1 add 15.
-                if (StressLevel + (currentCrop.WaterLowerLimit - waterLevel) * Global.StressModifier > 100)
+                if (StressLevel + (currentCrop.WaterLowerLimit - waterLevel) * Global.StressModifier >= 100)
                 {
                     FarmLog.AddLine(FarmLog.LogAction.CROP_DEATH, "ID: " + CropIndex.ToString(), "X: " + x.ToString(), "Y: " + y.ToString(), CropType.ToString(), "Reason: Underwatered");
                 }
@@ -576,7 +575,7 @@ public class FarmPlot : MonoBehaviour
             // If overwatered, add stress
             else if (waterLevel > currentCrop.WaterUpperLimit)
             {
-                if (StressLevel + (waterLevel - currentCrop.WaterUpperLimit) * Global.StressModifier > 100)
+                if (StressLevel + (waterLevel - currentCrop.WaterUpperLimit) * Global.StressModifier >= 100)
                 {
                     FarmLog.AddLine(FarmLog.LogAction.CROP_DEATH, "ID: " + CropIndex.ToString(), "X: " + x.ToString(), "Y: " + y.ToString(), CropType.ToString(), "Reason: Overwatered");
                 }

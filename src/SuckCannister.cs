@@ -110,7 +110,7 @@ public class SuckCannister : MonoBehaviour
 		cannister.upgradeLevel++;
 
 		cannister.maxCapacity = tRef.MaxCapacity[cannister.upgradeLevel];
-		cannister.countText.text = cannister.count + "/" + cannister.maxCapacity;
+		cannister.Count = cannister.count;
 
 		FarmLog.AddLine(FarmLog.LogAction.TRAP_UPGRADED, new string[] { "ID: -1", "X: -1", "Y -1", "Suck", "Level: " + UpgradeLevel, "Cost: " + tRef.UpgradeCost[UpgradeLevel - 1] });
 		FarmFlags.SetFlag("Suck_Cannister_Level", (byte)UpgradeLevel);

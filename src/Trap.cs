@@ -29,6 +29,14 @@ public abstract class Trap : MonoBehaviour
         this.position = new Vector2Int(plot.x, plot.y);
         UpgradeLevel = 0;
 
+        // The oil and parts capacities come from the shared trap table for this trap type.
+        TrapRef globalTrapRef = TrapsList.GetTrap(TrapType);
+
+        Debug.Log(TrapType.ToString() + ": " + globalTrapRef);
+
+        oilMax = globalTrapRef.MaxOil;
+        partsMax = globalTrapRef.MaxParts;
+
         if (oilSlider != null)
         {
             oilSlider.maxValue = oilMax;
@@ -41,13 +49,6 @@ public abstract class Trap : MonoBehaviour
             partsSlider.transform.SetParent(FarmUIManager.Instance.TrapSliderContent);
         }
 
-        // The oil and parts capacities come from the shared trap table for this trap type.
-        TrapRef globalTrapRef = TrapsList.GetTrap(TrapType);
-
-        Debug.Log(TrapType.ToString() + ": " + globalTrapRef);
-
-        oilMax = globalTrapRef.MaxOil;
-        partsMax = globalTrapRef.MaxParts;
         // A newly placed trap starts with full oil and parts.
         OilLevel = oilMax;
         PartsLevel = partsMax;
