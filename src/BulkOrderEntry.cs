@@ -119,8 +119,8 @@ public class BulkOrderEntry : MonoBehaviour
     /// </summary>
     public void SetQuantity()
     {
-        // An emptied field counts as zero instead of failing to parse.
-        if(itemQuantity.text == "")
+        // An emptied field counts as zero instead of failing to parse, and a negative one as zero too.
+        if(itemQuantity.text == "" || int.Parse(itemQuantity.text) < 0)
         {
             itemQuantity.text = "0";
         }
@@ -129,15 +129,15 @@ public class BulkOrderEntry : MonoBehaviour
 
         if (cropRef != null)
         {
-            Price = amount * cropRef.BaseBuyPrice;
+            Price = (int)System.Math.Min((long)amount * cropRef.BaseBuyPrice, int.MaxValue);
         }
         else if (trapRef != null)
         {
-            Price = amount * trapRef.BuyPrice;
+            Price = (int)System.Math.Min((long)amount * trapRef.BuyPrice, int.MaxValue);
         }
         else if (resRef != null)
         {
-            Price = amount * resRef.Price;
+            Price = (int)System.Math.Min((long)amount * resRef.Price, int.MaxValue);
         }
         else
         {

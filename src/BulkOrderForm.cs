@@ -119,12 +119,12 @@ public class BulkOrderForm : MonoBehaviour
 
     public int FindOrderTotalPrice()
     {
-        int sum = 0;
+        long sum = 0;
         for(int i=0; i<orderEntries.Count; i++)
         {
             sum += orderEntries[i].Price;
         }
 
-        return sum;
+        return (int)System.Math.Min(sum, int.MaxValue);
     }
 }

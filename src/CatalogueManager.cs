@@ -654,8 +654,8 @@ public class CatalogueManager : MonoBehaviour
         // Update displayed price to correspond with new quantity
         purchasePrice.text = price.ToString();
 
-        // Unlike the private overload, this path doesn't check FlagMax for general entries.
-        if (Inventory.Money < price)
+        // As in the private overload, general entries can't be bought past FlagMax.
+        if (Inventory.Money < price || (selectedEntry != null && selectedQuantity + selectedFlagCount > selectedEntry.FlagMax))
         {
             // Can't afford purchase
             purchaseConfirmButton.interactable = false;
@@ -734,20 +734,20 @@ public class CatalogueManager : MonoBehaviour
     {
         if (selectedSeed != null && selectedSeed.CropType != Enums.CROPS.None)
         {
-            // Price is unit price times quantity with no overflow check.
-            return selectedSeed.BaseBuyPrice * selectedQuantity;
+            // Price is unit price times quantity, held at int.MaxValue where it would overflow.
+            return (int)System.Math.Min((long)selectedSeed.BaseBuyPrice * selectedQuantity, int.MaxValue);
         }
         else if (selectedTrap != null && selectedTrap.TrapType != Enums.TRAPS.None)
         {
-            return selectedTrap.BuyPrice * selectedQuantity;
+            return (int)System.Math.Min((long)selectedTrap.BuyPrice * selectedQuantity, int.MaxValue);
         }
         else if (selectedRes != null)
         {
-            return selectedRes.Price * selectedQuantity;
+            return (int)System.Math.Min((long)selectedRes.Price * selectedQuantity, int.MaxValue);
         }
         else if (selectedEntry != null)
         {
-            return selectedEntry.Price * selectedQuantity;
+            return (int)System.Math.Min((long)selectedEntry.Price * selectedQuantity, int.MaxValue);
         }
 
         return 0;

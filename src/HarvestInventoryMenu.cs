@@ -87,6 +87,7 @@ public class HarvestInventoryMenu : MonoBehaviour
                 return;
 
             selectedHarvest.Highlight(false);
+            selectedHarvest = null;
         }
 
         for(int s = 0; s < listItems.Count; s++)

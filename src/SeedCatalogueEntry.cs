@@ -55,9 +55,9 @@ public class SeedCatalogueEntry : MonoBehaviour
         else
             seedCategory.text = cropRef.CropCategory.ToString();
 
-        // The season text is only rewritten for two or three seasons; with one or all four it
-        // keeps whatever it held before.
-        if (cropRef.PreferredSeasons.Count != 4 && cropRef.PreferredSeasons.Count > 1)
+        // The season text is only rewritten for one to three seasons; with all four it keeps
+        // whatever it held before.
+        if (cropRef.PreferredSeasons.Count != 4 && cropRef.PreferredSeasons.Count > 0)
             seedSeason.text = GetSeasonConcat();
 
         // Growth time 12 or less reads Fast, 13 to 30 Average, above 30 Slow, e.g. 30 gives

@@ -327,7 +327,7 @@ public class TrapInfoPanel : MonoBehaviour
 		SetRepairLevels(selectedPlot.PlacedTrap);
 
 		// update the repair buttons
-        repairButton.interactable = selectedPlot.PlacedTrap.NeedsRepairs;
+        repairButton.interactable = selectedPlot.PlacedTrap.NeedsRepairs && Inventory.Energy >= Constants.TRAP_REPAIR_ENERGY;
 		
 		FarmUIManager.Instance.RefreshRepairResources();
 	}

@@ -58,6 +58,7 @@ public class TrapInventoryMenu : MonoBehaviour
 				}
 
 				selectedTrap.Highlight(false);
+				selectedTrap = null;
 			}
 			
 			// go through all the buttons to see which one was the requested one

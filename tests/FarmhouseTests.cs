@@ -102,6 +102,24 @@ public class FarmhouseTests
         Play.NoErrors();
     }
 
+    // Issue 35: a negative bulk quantity counts as none (no order, no money back); a typed catalogue
+    // quantity past a general entry's FlagMax leaves confirm off, as the +/- buttons do.
+    [Fact]
+    public void TypedQuantities_BelowZeroOrPastTheEntrysMax_CannotBeOrdered()
+    {
+        Play.NewFarm();
+        Play.Run("key FarmHouse", "wait 0.1", "type Quantity#0 -5", "ui BulkOrderEntry(Clone)#0 SetQuantity", "ui BulkOrderForm ProcessOrder", "wait 0.1");
+        Assert.Equal(300, Inventory.Money);
+        Assert.Empty(Inventory.Order);
+
+        Play.Run("ui Catalogue JumpToCategory 5", "ui GeneralEntry0 Purchase", "type PurchaseQuantity 3", "ui Catalogue SetQuantity");
+        Button confirm = Commands.FindObject("PurchaseConfirmButton").GetComponent<Button>();
+        Assert.False(confirm.interactable);
+        Play.Run("type PurchaseQuantity 2", "ui Catalogue SetQuantity");
+        Assert.True(confirm.interactable);
+        Play.NoErrors();
+    }
+
     [Fact]
     public void LedgerTab_ListsTheDaysSalesNewestFirst_TwelveToAnOpening()
     {
