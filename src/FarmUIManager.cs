@@ -387,7 +387,7 @@ public class FarmUIManager: MonoBehaviour
 
     public void SetDisplayText(string s) {
         displayText.text = s;
-        if (s.Equals(null) || s.Equals("")) {
+        if (string.IsNullOrEmpty(s)) {
             displayText.gameObject.SetActive(false);
         } else {
             displayText.gameObject.SetActive(true);

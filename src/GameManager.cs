@@ -187,9 +187,9 @@ public class GameManager : MonoBehaviour
 
                 RaycastHit hit;
                 int mask = LayerMask.GetMask("Fence");
-                // The ray runs from the plot toward the player with no length limit, so a fence
-                // beyond the player on the same line also counts as blocking.
-                if (Physics.Raycast(selPlot.transform.position, dir, out hit, Mathf.Infinity, mask))
+                // The ray runs from the plot and stops at the player, so only a fence between the
+                // two counts as blocking.
+                if (Physics.Raycast(selPlot.transform.position, dir, out hit, dir.magnitude, mask))
                 {
                     Debug.DrawRay(selPlot.transform.position, dir, Color.red);
                     selectionMat.color = selectionNeg;
@@ -918,7 +918,7 @@ public class GameManager : MonoBehaviour
             }
             else escapeRelease = false;
         }
-        catch (Exception e) {  }
+        catch (Exception e) { Debug.LogError(e); }
     }
 
 

@@ -126,7 +126,7 @@ public class MainMenuController : MonoBehaviour
             saveSlotsMenu.GetComponent<SaveSlotsUIManager>().NewGame();
         }
         newGameMenu.SetActive(false);
-        ssOpen = true;
+        ssOpen = saveSlotsMenu.activeSelf;
     }
 
     /// <summary>

@@ -92,6 +92,7 @@ public class MusicPlayer : AudioPlayer
                 {
                     currentSong = Random.Range(0, nightMusic.Count);
                 }
+                transitioning = false;
 
                 // A normal end moves to the next track in list order, wrapping to the first.
                 currentSong++;

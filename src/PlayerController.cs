@@ -26,6 +26,7 @@ public class PlayerController : MonoBehaviour
     private bool isSitting;
     private bool performingAction;
     private int restedEnergy;
+    private float turnSmoothVelocity;
 
     public static PlayerController Instance { get { return instance; } }
 
@@ -342,9 +343,7 @@ public class PlayerController : MonoBehaviour
         {
             navMeshAgent.ResetPath();
             float targetAngle = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-            // SmoothDampAngle gets a fresh copy of angularSpeed each frame as its velocity, so
-            // that damping state is not kept between frames.
-            float turnSmoothVelocity = navMeshAgent.angularSpeed;
+            // SmoothDampAngle keeps its damping velocity in turnSmoothVelocity between frames.
             float angle = Mathf.SmoothDampAngle(transform.eulerAngles.y, targetAngle, ref turnSmoothVelocity, 0.1f);
             transform.rotation = Quaternion.Euler(0f, angle, 0f);
             Vector3 moveDirection = Quaternion.Euler(0f, targetAngle, 0f) * Vector3.forward;

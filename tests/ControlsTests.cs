@@ -138,6 +138,34 @@ public class ControlsTests
         Play.NoErrors();
     }
 
+    // Issue 35: held Move turns the farmer to face the way he walks, and he settles there.
+    [Fact]
+    public void MoveKey_TurnsTheFarmerToFaceTheWayHeWalks()
+    {
+        Play.NewFarm();
+        Play.Run("key Move 1 0 1", "wait 1");
+        Assert.Equal(0f, Mathf.DeltaAngle(PlayerController.Instance.transform.eulerAngles.y, 90f), 0);
+        Play.Run("key Move 0 1 1", "wait 1");
+        Assert.Equal(0f, Mathf.DeltaAngle(PlayerController.Instance.transform.eulerAngles.y, 0f), 0);
+        Play.NoErrors();
+    }
+
+    // Issue 35: a fence beyond the farmer, on the line from the plot through him, is not in the way.
+    [Fact]
+    public void FenceBehindTheFarmer_IsNotInTheWay()
+    {
+        Play.NewFarm();
+        Play.Dev("type StoneWallInput 10", "ui DevMenu AddToBag");
+        Play.Run("ui FencingManager SetAction true", "ui FencingManager SetFenceLevel 1");
+        Play.OnPlots("ToggleFencing", "wait 0", 3, 0);
+        // The farmer walks onto plot (4, 0), between plot (5, 0) and the fence on plot (3, 0).
+        Play.Run("point -9 -2", "key Interact", "wait 1");
+        Play.OnPlots("ToggleTillEarth", null, 5, 0);
+        Assert.DoesNotContain("Fence in the way", Play.Show("FarmUI"));
+        Assert.True(Play.Plot(5, 0).isTilled);
+        Play.NoErrors();
+    }
+
     // The HUD's overhead-view button turns the camera to look straight down on the player, and
     // Move forward still walks up the screen (the camera's up axis).
     [Fact]

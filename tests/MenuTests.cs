@@ -33,6 +33,20 @@ public class MenuTests
         Play.NoErrors();
     }
 
+    // Issue 35: New Game pressed on the new-game form closes it, and pressed again shows the save slots.
+    [Fact]
+    public void NewGameOnTheNewGameForm_ClosesIt_AndNewGameAgainShowsTheSlots()
+    {
+        Play.Boot();
+        Play.Run("ui MainMenu ToggleNewGame", "ui SaveSlotButton#0 Interact", "ui MainMenu ToggleNewGame");
+        Assert.Null(GameObject.Find("NewGameMenu"));
+        Play.Run("ui MainMenu ToggleNewGame");
+        Assert.NotNull(GameObject.Find("SaveSlotsMenu"));
+        Play.Run("ui SaveSlotButton#0 Interact");
+        Assert.NotNull(GameObject.Find("NewGameMenu"));
+        Play.NoErrors();
+    }
+
     // Issue 17: Escape on the help panel goes back to the paused main panel, not out of the menu.
     [Fact]
     public void EscapeOnTheHelpPanel_LeavesTheGamePausedOnTheMainPanel_AndEscapeAgainResumes()

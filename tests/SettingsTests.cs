@@ -43,4 +43,23 @@ public class SettingsTests
         Assert.Contains("MilitaryTimeToggle: on", Play.Show("PauseMenu"));
         Play.NoErrors();
     }
+
+    // Issue 35: after the switch to night music, a track that ends on its own is followed, after the music
+    // player's 2-second gap, by the next track in the list (a short track, so that it ends within the night).
+    [Fact]
+    public void AfterDayTurnsToNight_ATrackThatEnds_IsFollowedAfterTheGapByTheNextTrack()
+    {
+        Play.NewFarm();
+        AudioSource music = Commands.FindObject("MusicPlayer").GetComponent<AudioSource>();
+        Play.Run("ui FarmUI SkipDay", "wait 4");
+        AudioClip track = music.clip;
+        Assert.True(music.isPlaying);
+        track.length = 5f;
+        Play.Run("wait 5");
+        Assert.False(music.isPlaying);
+        Play.Run("wait 2");
+        Assert.True(music.isPlaying);
+        Assert.Equal(track.name == "NightCritters" ? "MoonlitRows" : "NightCritters", music.clip.name);
+        Play.NoErrors();
+    }
 }
