@@ -43,16 +43,19 @@ public class BehaviorCrafty : CritterBehaviour {
 			yield return FindNextCrop();
 		}
 
-		CrittersManager.Instance.Farm[position.x, position.y].occupied = false;
+		if (holdsCell)
+			CrittersManager.Instance.Farm[position.x, position.y].occupied = false;
 	}
 
 	protected override IEnumerator Move() {
 		// Occupancy is only claimed and released on the ground; a flyer never holds a cell.
 		if (!isFlying) {
 			CrittersManager.Instance.Farm[nextPosition.x, nextPosition.y].occupied = true;
-			CrittersManager.Instance.Farm[position.x, position.y].occupied = false;
+			if (holdsCell)
+				CrittersManager.Instance.Farm[position.x, position.y].occupied = false;
 			waiting = 0;
 		}
+		holdsCell = !isFlying;
 
 		position = nextPosition;
 		// Grid cell to world: (x-1)*(size+spacing) plus the farm offset, e.g. x=3 gives
@@ -89,6 +92,7 @@ public class BehaviorCrafty : CritterBehaviour {
 			if (!CrittersManager.Instance.Farm[position.x, position.y].occupied &&
 				!CrittersManager.Instance.Farm[position.x, position.y].fenced) {
 				CrittersManager.Instance.Farm[position.x, position.y].occupied = true;
+				holdsCell = true;
 			} else {
 				// A taken or fenced cell sends it to the nearest open space instead.
 				var newDest = pathfinder.FindClosestOpenSpace(position, true);

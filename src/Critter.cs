@@ -113,12 +113,13 @@ public class Critter : MonoBehaviour {
 					trapPlayer.Play();
 					break;
 				case Enums.TRAPS.Whirl:
+					// The exit coroutine frees the cell it leaves and removes the critter itself;
+					// that cell may be another critter's by the time it ends.
 					yield return ai.ExitFarm();
-					break;
+					yield break;
 			}
 
-			// This runs after the switch; for Whirl, after the exit coroutine has walked the
-			// critter out and removed it.
+			// This runs after the switch, for the Fling and Suck removals.
 			CrittersManager.Instance.Farm[ai.Position.x, Position.y].occupied = false;
 			CrittersManager.Instance.RemoveCritter(this);
 

@@ -22,6 +22,9 @@ public abstract class CritterBehaviour : MonoBehaviour {
 	protected Vector2Int position;
 	protected Vector2Int targetPosition;
 	protected int waiting = 0;
+	// False while the critter is over a cell it has not claimed (a flyer, or a lander sent on
+	// from a taken cell), so that it does not free that cell.
+	protected bool holdsCell = true;
 
 	public List<Enums.CRITTER_ABILITIES> Abilities => CritterAbilities;
 	public NavMeshAgent Agent => agent;
@@ -159,7 +162,8 @@ public abstract class CritterBehaviour : MonoBehaviour {
 
 	public IEnumerator ExitFarm() {
 		FarmLog.AddLine(FarmLog.LogAction.CRITTER_LEAVE, CritterType.ToString(), "Hunger: " + critter.Hunger.ToString());
-		CrittersManager.Instance.Farm[position.x, position.y].occupied = false;
+		if (holdsCell)
+			CrittersManager.Instance.Farm[position.x, position.y].occupied = false;
 		var dest = CrittersManager.Instance.GetRandomExitPos();
 		var destination = dest.transform.position;
 

@@ -115,8 +115,7 @@ public class CrittersManager : MonoBehaviour
     /// </summary>
     public void StartNight()
     {
-        // Critters removed at daybreak never free their cells, and the Fling and Whirl traps
-        // loop without waiting while their cell is marked with no critter in it.
+        // Critters removed at daybreak never free their cells.
         for (int i = 0; i < Constants.FARM_LENGTH + 2; i++)
         {
             for (int j = 0; j < Constants.FARM_WIDTH + 2; j++)

@@ -68,6 +68,8 @@ public class FlingTrap : Trap
 
 					WearDown();
 				}
+				else
+					yield return null;
 			}
 			else
 				yield return null;

@@ -41,7 +41,7 @@ public class Pathfinder
     }
 
     /// <summary>
-    /// Returns the given position itself, not the neighbour, whenever a check passes; when every
+    /// Returns the given position when it is open, else the first open neighbour; when every
     /// check fails it returns (0,0), which callers cannot tell apart from a real tile at the
     /// origin.
     /// </summary>
@@ -50,79 +50,78 @@ public class Pathfinder
         // Check current position
         if (!CrittersManager.Instance.Farm[currentPos.x, currentPos.y].occupied && !CrittersManager.Instance.Farm[currentPos.x, currentPos.y].fenced)
         {
-            // Because the branches below are chained with else-if, they run only when the current
-            // tile is occupied or fenced, and at most one in-bounds neighbour is ever examined.
+            // The neighbours below are checked in turn when the current tile is taken, fenced, or
+            // holds a crop that is not ignored.
             if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x, currentPos.y].crop == Enums.CROPS.None) return currentPos;
         }
 
         // Check Right.
-        else if(Constants.IsInBounds(currentPos.x + 1, currentPos.y))
+        if(Constants.IsInBounds(currentPos.x + 1, currentPos.y))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y].occupied && !CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x + 1, currentPos.y);
             }
         }
 
         // Check Left.
-        else if(Constants.IsInBounds(currentPos.x - 1, currentPos.y))
+        if(Constants.IsInBounds(currentPos.x - 1, currentPos.y))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y].occupied && !CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x - 1, currentPos.y);
             }
         }
 
         // Check Up.
-        else if(Constants.IsInBounds(currentPos.x, currentPos.y + 1))
+        if(Constants.IsInBounds(currentPos.x, currentPos.y + 1))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x, currentPos.y + 1].occupied && !CrittersManager.Instance.Farm[currentPos.x, currentPos.y + 1].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x, currentPos.y + 1].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x, currentPos.y + 1].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x, currentPos.y + 1);
             }
         }
 
         // Check Down.
-        else if(Constants.IsInBounds(currentPos.x, currentPos.y - 1))
+        if(Constants.IsInBounds(currentPos.x, currentPos.y - 1))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x, currentPos.y - 1].occupied && !CrittersManager.Instance.Farm[currentPos.x, currentPos.y - 1].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x, currentPos.y - 1].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x, currentPos.y - 1].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x, currentPos.y - 1);
             }
         }
 
         // Check Diagonals.
-        else if (Constants.IsInBounds(currentPos.x + 1, currentPos.y + 1))
+        if (Constants.IsInBounds(currentPos.x + 1, currentPos.y + 1))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y + 1].occupied && !CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y + 1].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y + 1].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y + 1].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x + 1, currentPos.y + 1);
             }
         }
-        else if (Constants.IsInBounds(currentPos.x + 1, currentPos.y - 1))
+        if (Constants.IsInBounds(currentPos.x + 1, currentPos.y - 1))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y - 1].occupied && !CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y - 1].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y - 1].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x + 1, currentPos.y - 1].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x + 1, currentPos.y - 1);
             }
         }
-        else if (Constants.IsInBounds(currentPos.x - 1, currentPos.y + 1))
+        if (Constants.IsInBounds(currentPos.x - 1, currentPos.y + 1))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y + 1].occupied && !CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y + 1].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y + 1].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y + 1].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x - 1, currentPos.y + 1);
             }
         }
-        else if (Constants.IsInBounds(currentPos.x - 1, currentPos.y - 1))
+        if (Constants.IsInBounds(currentPos.x - 1, currentPos.y - 1))
         {
             if (!CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y - 1].occupied && !CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y - 1].fenced)
             {
-                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y - 1].crop == Enums.CROPS.None) return currentPos;
+                if (ignoreCrops || CrittersManager.Instance.Farm[currentPos.x - 1, currentPos.y - 1].crop == Enums.CROPS.None) return new Vector2Int(currentPos.x - 1, currentPos.y - 1);
             }
         }
 
-        // Reached when nothing matched, including when the current tile is free but holds a crop
-        // and ignoreCrops is false.
+        // Reached when neither the current tile nor any in-bounds neighbour is open.
         return Vector2Int.zero;
     }
 
@@ -301,12 +300,12 @@ public class Pathfinder
                 if (abilities.Contains(Enums.CRITTER_ABILITIES.Hop))
                 {
                     // Hop lands one tile past the fence along a straight approach; a diagonal
-                    // approach gives null and the fence blocks. The landing node bypasses the
-                    // closed-list, cost and duplicate checks and is added with zero costs.
+                    // approach gives null and the fence blocks. The landing node is searched like
+                    // any other neighbour of the node before the fence.
                     PathNode newNode = GetFarNode(node, 1);
                     if (newNode != null)
                     {
-                        openList.Add(newNode);
+                        SearchNode(newNode, avoidCritter);
                         return;
                     }
                     else
@@ -322,7 +321,7 @@ public class Pathfinder
                     PathNode newNode = GetFarNode(node, 2);
                     if (newNode != null)
                     {
-                        openList.Add(newNode);
+                        SearchNode(newNode, avoidCritter);
                         return;
                     } else
                     {

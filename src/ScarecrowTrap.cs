@@ -34,7 +34,7 @@ public class ScarecrowTrap : Trap
 			{
 				for (int y = -this.areaOfEffect; y <= this.areaOfEffect; y++)
 				{
-					if( x == 0 || y == 0)
+					if( x == 0 && y == 0)
 					{
 						continue;
 					}
@@ -43,7 +43,7 @@ public class ScarecrowTrap : Trap
 					{
 						if (CrittersManager.Instance.Farm[position.x + x + 1, position.y + y + 1].occupied)
 						{
-							CrittersManager.Instance.GetCritterInPlot(new Vector2Int(position.x + x + 1, position.y + y + 1));
+							CrittersManager.Instance.GetCritterInPlot(new Vector2Int(position.x + x, position.y + y));
 						}
 					}
 				}

@@ -74,7 +74,7 @@ public class WhirlTrap : Trap
                     // The stun must finish before the flee roll.
                     yield return StartCoroutine(target.TrapStun(Enums.TRAPS.Whirl, this.stunDuration));
                     // Then roll for whether it successfully removes the critter from the farm
-                    bool success = UnityEngine.Random.Range(0, 100) <= Constants.WHIRL_FLEE_CHANCE;
+                    bool success = UnityEngine.Random.Range(0, 100) < Constants.WHIRL_FLEE_CHANCE;
 
                     if (success) {
                         // If the Critter was successfully removed from the farm without being caught, remove it from the farm
@@ -101,6 +101,8 @@ public class WhirlTrap : Trap
 
                     // Regardless of success or failure, the trap takes damage
                     WearDown();
+                } else {
+                    yield return null;
                 }
             } else {
                 // With no critter present, the loop waits one frame before checking again.

@@ -17,14 +17,15 @@ public class NightTests
     static readonly int[] Row1 = { 3, 1, 4, 1, 5, 1 };
     static readonly int[] Ring = { 3, 0, 4, 0, 5, 0, 3, 1, 5, 1, 3, 2, 4, 2, 5, 2 };
 
-    /// <summary>Walks onto plot (4, 1), plants a radish there and rings it with 8 traps of the dev menu's
-    /// trap type (0 Fling, 1 Whirl, 2 Suck, 3 Scarecrow); sets the night's critter count.</summary>
-    static void RingedRadish(int trapType, int critters)
+    /// <summary>Walks onto plot (4, 1), plants a radish there (or the crop of that seed button) and rings it
+    /// with 8 traps of the dev menu's trap type (0 Fling, 1 Whirl, 2 Suck, 3 Scarecrow); sets the night's
+    /// critter count.</summary>
+    static void RingedRadish(int trapType, int critters, int seedButton = 0)
     {
         Play.Run("point -9 -0.5", "key Interact", "wait 1.5");
         Play.OnPlots("ToggleWeeding", null, Ring);
         Play.OnPlots("ToggleTillEarth", null, 4, 1);
-        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#0 SelectSeed", 4, 1);
+        Play.OnPlots("TogglePlantCrop", "ui SeedButton(Clone)#" + seedButton + " SelectSeed", 4, 1);
         Play.Dev("set TrapTypeInput " + trapType, "type TrapAmountInput 8", "ui DevMenu AddToBag",
             "type CritterCountInput " + critters, "ui DevMenu ChangeCritterCount");
         Play.OnPlots("ToggleTinkering", "ui TrapButton(Clone)#" + trapType + " SelectTrap", Ring);
@@ -249,6 +250,32 @@ public class NightTests
         Play.NoErrors();
     }
 
+    // Issue 34: a critter fleeing a Whirl trap frees the trap's cell as it sets off; one that steps in
+    // while it walks out keeps that cell held when the flight ends.
+    [Fact]
+    public void AWhirlTrapsFleeingCritter_LeavesTheCellHeldByTheCritterThatStepsIn()
+    {
+        Random.InitState(9);
+        Play.NewFarm("Whirl", 3);
+        RingedRadish(1, 12);
+
+        Play.Run("ui FarmUI SkipDay");
+        UntilAllGone(() =>
+        {
+            foreach (Critter c in EngineHost.All<Critter>())
+            {
+                // Standing on a trap's plot: arrived at its cell (one walking out has not).
+                FarmPlot plot = Play.Plot(c.Position.x - 1, c.Position.y - 1);
+                if (plot != null && plot.Trap == Enums.TRAPS.Whirl && c.GetComponent<CritterBehaviour>().Agent.remainingDistance == 0
+                    && Mathf.Abs(c.transform.position.x - plot.transform.position.x) + Mathf.Abs(c.transform.position.z - plot.transform.position.z) < 0.1f)
+                {
+                    Assert.True(CrittersManager.Instance.Farm[c.Position.x, c.Position.y].occupied, c.CritterType + " stands on a free cell " + c.Position);
+                }
+            }
+        });
+        Play.NoErrors();
+    }
+
     // SkipDay by day jumps the clock to nightfall; by night it runs the clock six times faster, so
     // the dawn comes well before a plain night's 120 s.
     [Fact]
@@ -331,6 +358,34 @@ public class NightTests
             Assert.Equal(5, log.Count(l => l.Contains("CRITTER_LEAVE")));
             Assert.DoesNotContain(log, l => l.Contains("CROP_DEATH"));
         });
+        Play.NoErrors();
+    }
+
+    // Issue 34: crows fly over the scarecrows ringing a corn and land on one. Sent on to the first open
+    // cell beside it (not kept on the taken cell, nor left hovering when the first cell looked at is
+    // taken), they free no scarecrow's cell, find no way in on foot, and are all gone before dawn.
+    [Fact]
+    public void CrowsLandingOnScarecrows_AreSentToAnOpenCell_FreeNoScarecrowsCellAndLeaveTheCornWhole()
+    {
+        Random.InitState(4);
+        Play.NewFarm("Crows", 3);
+        Play.Dev("set SeedTypeInput " + ((int)Enums.CROPS.Corn - 1), "type SeedAmountInput 1", "ui DevMenu AddToBag");
+        RingedRadish(3, 8, (int)Enums.CROPS.Corn - 1);
+
+        Play.Run("ui FarmUI SkipDay");
+        bool crows = false, allGone = false;
+        UntilAllGone(() =>
+        {
+            crows |= EngineHost.All<Critter>().Any(c => c.CritterType == Enums.CRITTERS.Crow);
+            for (int k = 0; k < Ring.Length; k += 2)
+            {
+                Assert.True(CrittersManager.Instance.Farm[Ring[k] + 1, Ring[k + 1] + 1].occupied, "a scarecrow's cell was freed");
+            }
+            allGone |= CrittersManager.Instance.RemainingCritters == 0;
+        });
+        Assert.True(crows, "no crow came");
+        Assert.True(allGone, "critters still out at dawn");
+        Assert.Equal(0, Play.Plot(4, 1).StressLevel);
         Play.NoErrors();
     }
 }
