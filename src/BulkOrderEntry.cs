@@ -129,15 +129,15 @@ public class BulkOrderEntry : MonoBehaviour
 
         if (cropRef != null)
         {
-            Price = (int)System.Math.Min((long)amount * cropRef.BaseBuyPrice, int.MaxValue);
+            Price = Global.TotalPrice(cropRef.BaseBuyPrice, amount);
         }
         else if (trapRef != null)
         {
-            Price = (int)System.Math.Min((long)amount * trapRef.BuyPrice, int.MaxValue);
+            Price = Global.TotalPrice(trapRef.BuyPrice, amount);
         }
         else if (resRef != null)
         {
-            Price = (int)System.Math.Min((long)amount * resRef.Price, int.MaxValue);
+            Price = Global.TotalPrice(resRef.Price, amount);
         }
         else
         {

@@ -735,19 +735,19 @@ public class CatalogueManager : MonoBehaviour
         if (selectedSeed != null && selectedSeed.CropType != Enums.CROPS.None)
         {
             // Price is unit price times quantity, held at int.MaxValue where it would overflow.
-            return (int)System.Math.Min((long)selectedSeed.BaseBuyPrice * selectedQuantity, int.MaxValue);
+            return Global.TotalPrice(selectedSeed.BaseBuyPrice, selectedQuantity);
         }
         else if (selectedTrap != null && selectedTrap.TrapType != Enums.TRAPS.None)
         {
-            return (int)System.Math.Min((long)selectedTrap.BuyPrice * selectedQuantity, int.MaxValue);
+            return Global.TotalPrice(selectedTrap.BuyPrice, selectedQuantity);
         }
         else if (selectedRes != null)
         {
-            return (int)System.Math.Min((long)selectedRes.Price * selectedQuantity, int.MaxValue);
+            return Global.TotalPrice(selectedRes.Price, selectedQuantity);
         }
         else if (selectedEntry != null)
         {
-            return (int)System.Math.Min((long)selectedEntry.Price * selectedQuantity, int.MaxValue);
+            return Global.TotalPrice(selectedEntry.Price, selectedQuantity);
         }
 
         return 0;

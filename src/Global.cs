@@ -55,4 +55,12 @@ public static class Global
     {
         return SaveData.farmSave.trapIndex++;
     }
+
+    /// <summary>
+    /// Unit price times quantity, held at int.MaxValue where the product would overflow.
+    /// </summary>
+    public static int TotalPrice(int unitPrice, int quantity)
+    {
+        return (int)System.Math.Min((long)unitPrice * quantity, int.MaxValue);
+    }
 }
