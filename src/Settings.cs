@@ -25,8 +25,7 @@ public static class Settings
     private static float effectsVolume = DEFAULT_VOLUME;
     private static float voiceVolume = DEFAULT_VOLUME;
 
-    // Spelled with three e's; SettingsMenu uses this name.
-    public static bool Fullscreeen { get; set; } = DEFAULT_FULLSCREEN;
+    public static bool Fullscreen { get; set; } = DEFAULT_FULLSCREEN;
 
     public static bool UseMilitaryTime { get; set; } = DEFAULT_MILITARY_TIME;
 
@@ -64,7 +63,7 @@ public static class Settings
     /// </summary>
     public static void LoadSettings()
     {
-        Fullscreeen = PlayerPrefs.GetInt(FULLSCREEN_KEY, DEFAULT_FULLSCREEN ? 1 : 0) != 0;
+        Fullscreen = PlayerPrefs.GetInt(FULLSCREEN_KEY, DEFAULT_FULLSCREEN ? 1 : 0) != 0;
         MasterVolume = PlayerPrefs.GetFloat(MASTER_VOLUME_KEY, DEFAULT_VOLUME);
         MusicVolume = PlayerPrefs.GetFloat(MUSIC_VOLUME_KEY, DEFAULT_VOLUME);
         EffectsVolume = PlayerPrefs.GetFloat(EFFECTS_VOLUME_KEY, DEFAULT_VOLUME);
@@ -79,7 +78,7 @@ public static class Settings
     /// </summary>
     public static void ConfirmSettings()
     {
-        PlayerPrefs.SetInt(FULLSCREEN_KEY, Fullscreeen ? 1 : 0);
+        PlayerPrefs.SetInt(FULLSCREEN_KEY, Fullscreen ? 1 : 0);
         PlayerPrefs.SetFloat(MASTER_VOLUME_KEY, MasterVolume);
         PlayerPrefs.SetFloat(MUSIC_VOLUME_KEY, MusicVolume);
         PlayerPrefs.SetFloat(EFFECTS_VOLUME_KEY, EffectsVolume);
@@ -94,6 +93,6 @@ public static class Settings
     /// </summary>
     public static void SetProperties()
     {
-        Screen.fullScreen = Fullscreeen;
+        Screen.fullScreen = Fullscreen;
     }
 }

@@ -31,8 +31,7 @@ public class SettingsMenu : MonoBehaviour
     public void SetValues()
     {
         
-        // Fullscreeen is the Settings member name as spelled there.
-        fullScreenToggle.isOn = Settings.Fullscreeen;
+        fullScreenToggle.isOn = Settings.Fullscreen;
         masterSlider.value = Settings.MasterVolume;
         musicSlider.value = Settings.MusicVolume;
         effectsSlider.value = Settings.EffectsVolume;
@@ -44,7 +43,7 @@ public class SettingsMenu : MonoBehaviour
 
     public void ApplySettings()
     {
-        Settings.Fullscreeen = fullScreenToggle.isOn;
+        Settings.Fullscreen = fullScreenToggle.isOn;
         Settings.MasterVolume = masterSlider.value;
         Settings.MusicVolume = musicSlider.value;
         Settings.EffectsVolume = effectsSlider.value;
