@@ -234,7 +234,7 @@ public class FieldData
         {
             for (int j = 0; j < width; j++)
             {
-                fencingArray[i, j] = (byte)fencing[i][j];
+                fencingArray[i, j] = fencing[i][j];
             }
         }
 

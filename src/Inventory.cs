@@ -58,7 +58,7 @@ public static class Inventory
         foreach (System.Collections.Generic.KeyValuePair<int, int> pair in SaveData.farmSave.seedInventory)
         {
             // convert: struct -> SeedPack
-            seeds = new SeedPack((Enums.CROPS)pair.Key, (int)pair.Value);
+            seeds = new SeedPack((Enums.CROPS)pair.Key, pair.Value);
             SeedInventory.Add(seeds);
         }
 
@@ -66,7 +66,7 @@ public static class Inventory
         foreach (HarvestBundleData hbundle in SaveData.farmSave.harvestInventory)
         {
             // convert: struct -> HarvestBundle
-            harvest = new HarvestBundle((Enums.CROPS)hbundle.cropID, (Enums.QUALITY_LEVEL)hbundle.quality, (int)hbundle.count, hbundle.spoilTime);
+            harvest = new HarvestBundle((Enums.CROPS)hbundle.cropID, (Enums.QUALITY_LEVEL)hbundle.quality, hbundle.count, hbundle.spoilTime);
             HarvestInventory.Add(harvest);
         }
 
@@ -82,7 +82,7 @@ public static class Inventory
         foreach (TrapInfoData tinfo in SaveData.farmSave.trapInventory)
         {
             // convert: struct -> TrapInfo
-            trap = new TrapInfo((Enums.TRAPS)tinfo.trapID, (int)tinfo.count, (int)tinfo.level);
+            trap = new TrapInfo((Enums.TRAPS)tinfo.trapID, tinfo.count, tinfo.level);
             TrapInventory.Add(trap);
         }
 

@@ -79,7 +79,7 @@ public class SaveSlotsUIManager : MonoBehaviour
     public void UpdateInfos()
     {
         // Relies on slotButtons holding exactly MAX_SAVE_SLOTS entries, as built in Awake.
-        for (int i = 0; i < (int)Constants.MAX_SAVE_SLOTS; ++i)
+        for (int i = 0; i < Constants.MAX_SAVE_SLOTS; ++i)
         {
             slotButtons[i].SetInformation(isNewGame);
         }
