@@ -147,7 +147,7 @@ public static class SaveLoad
 
 		try
 		{
-			if(saveSlot < 0 || saveSlot > 8)
+			if(saveSlot < 0 || saveSlot > Constants.MAX_SAVE_SLOTS)
 			{
 				Debug.Log("<color=red>Farm load error: </color> Save slot " + saveSlot + " is not a valid save slot. Save slots must be between 0 and " + Constants.MAX_SAVE_SLOTS.ToString());
 				return false;
