@@ -268,8 +268,7 @@ public static class SaveLoad
 
 			for(int i = 0; i < Constants.MAX_SAVE_SLOTS; i++)
 			{
-				SaveSlotInfo temp = new SaveSlotInfo();
-				saveSlotInfos.Add(temp);
+				saveSlotInfos.Add(new SaveSlotInfo());
 			}
 
 			BinaryFormatter bf_Data = new BinaryFormatter();
