@@ -54,11 +54,11 @@ public class MainMenuPlayer : MonoBehaviour
             //Stops walking anims
             animator.SetBool("isWalking", false);
             //Turns to a random direction
-            int plant = Random.Range(0, 3);
+            int action = Random.Range(0, 3);
             // Faces one of the diagonals 45, 135, 225 or 315 degrees.
             transform.rotation = Quaternion.Euler(0f, (Random.Range(0, 4) * 90) + 45, 0f);
             //Picks and performs a random action - planting, harvesting, and watering.
-            switch (plant)
+            switch (action)
             {
                 case 0:
                     animator.SetBool("plant", true);
