@@ -105,20 +105,20 @@ public class FieldData
             for (int j = 0; j < width; j++)
             {
                 // Existing plot objects are reused and overwritten.
-                FieldDataPlot farmData = farmPlots[i][j];
+                FieldDataPlot plotData = farmPlots[i][j];
                 // farmPlotArray must be at least FARM_LENGTH by FARM_WIDTH and every cell
                 // non-null.
                 FarmPlot currentPlot = farmPlotArray[i, j];
 
                 //Gets the plot data
-                farmData.x = i;
-                farmData.y = j;
-                farmData.grassGrowth = currentPlot.GrassGrowth;
-                farmData.waterLevel = currentPlot.WaterLevel;
-                farmData.nitLevel = currentPlot.NitrogenLevel;
-                farmData.phoLevel = currentPlot.PhosphorusLevel;
-                farmData.potLevel = currentPlot.PotassiumLevel;
-                farmData.tillState = currentPlot.isTilled;
+                plotData.x = i;
+                plotData.y = j;
+                plotData.grassGrowth = currentPlot.GrassGrowth;
+                plotData.waterLevel = currentPlot.WaterLevel;
+                plotData.nitLevel = currentPlot.NitrogenLevel;
+                plotData.phoLevel = currentPlot.PhosphorusLevel;
+                plotData.potLevel = currentPlot.PotassiumLevel;
+                plotData.tillState = currentPlot.isTilled;
 
                 //Gets the crop and trap data if it exists
                 if (currentPlot.CropType != Enums.CROPS.None)
