@@ -321,13 +321,13 @@ public class FencingManager : MonoBehaviour
             switch (farmFencing[x, y])
             {
                 case (byte)Enums.FENCING_LEVEL.Stone:
-                    newFencing = (Fencing)Instantiate(stoneFencing);
+                    newFencing = Instantiate(stoneFencing);
                     break;
                 case (byte)Enums.FENCING_LEVEL.Wood:
-                    newFencing = (Fencing)Instantiate(woodFencing);
+                    newFencing = Instantiate(woodFencing);
                     break;
                 case (byte)Enums.FENCING_LEVEL.Brick:
-                    newFencing = (Fencing)Instantiate(brickFencing);
+                    newFencing = Instantiate(brickFencing);
                     break;
                 default:
                     break;
@@ -493,7 +493,7 @@ public class FencingManager : MonoBehaviour
         {
             for (int y = 0; y < Constants.FARM_WIDTH; y++)
             {
-                connectedFencing[x, y] = (byte)(0);
+                connectedFencing[x, y] = 0;
             }
         }
 
