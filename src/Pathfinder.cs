@@ -432,17 +432,17 @@ public class Pathfinder
     {
         List<Vector2Int> path = new List<Vector2Int>();
         PathNode currentNode = endNode;
-        var parentNodeCounter = new Stack<PathNode>();
+        var reversedNodes = new Stack<PathNode>();
 
         while (currentNode.parent != null)
         {
-            parentNodeCounter.Push(currentNode);
+            reversedNodes.Push(currentNode);
             currentNode = currentNode.parent;
         }
 
-        while (parentNodeCounter.Count > 0)
+        while (reversedNodes.Count > 0)
         {
-            currentNode = parentNodeCounter.Pop();
+            currentNode = reversedNodes.Pop();
             path.Add(new Vector2Int(currentNode.x, currentNode.y));
         }
         return path;
