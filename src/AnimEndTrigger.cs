@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Resets the named animator parameter when this state exits, so a boss flag does not fire again on
+/// Resets the named animator parameter when this state exits, so the flag does not fire again on
 /// the next pass.
 /// </summary>
 public class AnimEndTrigger : StateMachineBehaviour {
