@@ -48,10 +48,10 @@ public class CropInfoPanel : MonoBehaviour
         timeSlider.maxValue = crop.GrowthTime;
         timeSlider.value = selPlot.GrowthLevel;
 
-        waterSlider.value = (float)selPlot.WaterLevel;
-        nitrogenSlider.value = (float)selPlot.NitrogenLevel;
-        phosphorusSlider.value = (float)selPlot.PhosphorusLevel;
-        potassiumSlider.value = (float)selPlot.PotassiumLevel;
+        waterSlider.value = selPlot.WaterLevel;
+        nitrogenSlider.value = selPlot.NitrogenLevel;
+        phosphorusSlider.value = selPlot.PhosphorusLevel;
+        potassiumSlider.value = selPlot.PotassiumLevel;
     }
 
     #endregion

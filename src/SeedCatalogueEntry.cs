@@ -71,7 +71,7 @@ public class SeedCatalogueEntry : MonoBehaviour
 
         // Values are being normalized
         float water = cropRef.WaterIntake 
-            + ((float)cropRef.WaterReach * 8f * (cropRef.WaterIntake * cropRef.WaterDecay)) ;
+            + (cropRef.WaterReach * 8f * (cropRef.WaterIntake * cropRef.WaterDecay)) ;
         // Each nutrient bar is growth time over FAVORED_SEASON_GROWTH, or zero when the crop does
         // not use that nutrient.
         float nit = cropRef.UseNitrogen ? (float)cropRef.GrowthTime / Constants.FAVORED_SEASON_GROWTH : 0f;
@@ -80,10 +80,10 @@ public class SeedCatalogueEntry : MonoBehaviour
 
         // Slider.value is clamped to the slider's min and max, so values past the bar's range show
         // as full.
-        seedWaterUse.value = (float)water;
-        seedNitUse.value = (float)nit;
-        seedPhoUse.value = (float)phos;
-        seedPotUse.value = (float)pot;
+        seedWaterUse.value = water;
+        seedNitUse.value = nit;
+        seedPhoUse.value = phos;
+        seedPotUse.value = pot;
 
         // Seeds never show a requirement here, so this clears text left from earlier use of the
         // row.

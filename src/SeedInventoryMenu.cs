@@ -166,15 +166,15 @@ public class SeedInventoryMenu : MonoBehaviour
 
             // Values are being normalized
             float water = seedRef.WaterIntake 
-                + ((float)seedRef.WaterReach * 8f * (seedRef.WaterIntake * seedRef.WaterDecay)) ;
+                + (seedRef.WaterReach * 8f * (seedRef.WaterIntake * seedRef.WaterDecay)) ;
             float nit = seedRef.UseNitrogen ? (float)seedRef.GrowthTime / Constants.FAVORED_SEASON_GROWTH : 0f;
             float phos = seedRef.UsePhosphorus ? (float)seedRef.GrowthTime / Constants.FAVORED_SEASON_GROWTH : 0f;
             float pot = seedRef.UsePotassium ? (float)seedRef.GrowthTime / Constants.FAVORED_SEASON_GROWTH : 0f;
 
-            seedWaterUse.value = (float)water;
-            seedNitrogenUse.value = (float)nit;
-            seedPhosphorusUse.value = (float)phos;
-            seedPotassiumUse.value = (float)pot;
+            seedWaterUse.value = water;
+            seedNitrogenUse.value = nit;
+            seedPhosphorusUse.value = phos;
+            seedPotassiumUse.value = pot;
 
             infoPanel.SetActive(true);
         }
