@@ -888,8 +888,8 @@ public class FarmUIManager: MonoBehaviour
     public static void Deactivate() {
         // Clears the static reference before destroying, so Instance returns null afterwards and a
         // new manager can claim it in Awake.
-        GameObject KILLME = instance.gameObject;
+        GameObject toDestroy = instance.gameObject;
         instance = null;
-        Destroy(KILLME);
+        Destroy(toDestroy);
     }
 }

@@ -942,8 +942,8 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public static void Deactivate()
     {
-        GameObject toDestory = instance.gameObject;
+        GameObject toDestroy = instance.gameObject;
         instance = null;
-        Destroy(toDestory);
+        Destroy(toDestroy);
     }
 }

@@ -71,8 +71,8 @@ public class HelpMenuController : MonoBehaviour
 
     public static void Deactivate()
     {
-        GameObject toDestory = instance.gameObject;
+        GameObject toDestroy = instance.gameObject;
         instance = null;
-        Destroy(toDestory);
+        Destroy(toDestroy);
     }
 }
