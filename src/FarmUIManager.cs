@@ -206,10 +206,10 @@ public class FarmUIManager: MonoBehaviour
         // Time Display
         if (!Global.isPaused) {
             if (!Settings.UseMilitaryTime) {
-                string afOrPM = " AM";
+                string amOrPm = " AM";
 
                 if ((DayCycleManager.Instance.TimeOfDay / 12) >= 1) {
-                    afOrPM = " PM";
+                    amOrPm = " PM";
                 }
                 
                 // TimeOfDay is a fractional hour on a 24-hour scale. For example, 13.5 gives " PM"
@@ -225,9 +225,9 @@ public class FarmUIManager: MonoBehaviour
                 int remainingMins = (int)((DayCycleManager.Instance.TimeOfDay * 100 % 100 / 100) * 60);
                 // Pads single-digit minutes so that 8:06 is not shown as 8:6.
                 if (remainingMins < 10) {
-                    timeText.text = displayHour.ToString() + ":0" + remainingMins.ToString() + afOrPM;
+                    timeText.text = displayHour.ToString() + ":0" + remainingMins.ToString() + amOrPm;
                 } else {
-                    timeText.text = displayHour.ToString() + ":" + remainingMins.ToString() + afOrPM;
+                    timeText.text = displayHour.ToString() + ":" + remainingMins.ToString() + amOrPm;
                 }
             } else {
                 // In 24-hour mode the hour is the whole part of TimeOfDay with no AM/PM suffix.
