@@ -64,14 +64,14 @@ public class HarvestInventoryMenu : MonoBehaviour
         // Add new buttons       
         for(int s = 0; s < Inventory.HarvestInventory.Count; s++)
         {
-            HarvestBar newSeed = Instantiate(prefab);
+            HarvestBar newBar = Instantiate(prefab);
 
-            newSeed.Initialize(Inventory.HarvestInventory[s]);
-            listItems.Add(newSeed);
+            newBar.Initialize(Inventory.HarvestInventory[s]);
+            listItems.Add(newBar);
             // Setting transform.parent keeps world position, and the scale is reset afterwards so
             // the bar is not distorted by the layout's scale.
-            newSeed.transform.parent = content;
-            newSeed.transform.localScale = Vector3.one;
+            newBar.transform.parent = content;
+            newBar.transform.localScale = Vector3.one;
         }
     }
 

@@ -44,12 +44,12 @@ public class MarketMenu : MonoBehaviour
         // Add new buttons       
         for(int s = 0; s < Inventory.HarvestInventory.Count; s++)
         {
-            HarvestBar newSeed = Instantiate(prefab);
+            HarvestBar newBar = Instantiate(prefab);
 
-            newSeed.Initialize(Inventory.HarvestInventory[s]);
-            listItems.Add(newSeed);
-            newSeed.transform.parent = content;
-            newSeed.transform.localScale = Vector3.one;
+            newBar.Initialize(Inventory.HarvestInventory[s]);
+            listItems.Add(newBar);
+            newBar.transform.parent = content;
+            newBar.transform.localScale = Vector3.one;
         }
 
         if(listItems.Count > 0)
