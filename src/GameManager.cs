@@ -20,7 +20,7 @@ public class GameManager : MonoBehaviour
     [SerializeField] private Material selectionMat;
     private PlayerControls controls;
     private bool isHovering;
-    private bool escapeRelease;
+    private bool shortcutHeld;
 
     #region Getters and Setters
 
@@ -822,7 +822,7 @@ public class GameManager : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Each shortcut fires once per press: escapeRelease latches after a trigger and only resets on
+    /// Each shortcut fires once per press: shortcutHeld latches after a trigger and only resets on
     /// a frame with no listed key held. Keys other than Escape only work by day and when not
     /// paused.
     /// </summary>
@@ -834,89 +834,89 @@ public class GameManager : MonoBehaviour
             // be closed at night or while paused.
             if (controls.Keyboard.Escape.ReadValue<float>() != 0)
             {
-                if(!escapeRelease)
+                if(!shortcutHeld)
                 {
                     FarmUIManager.Instance.Escape();
-                    escapeRelease = true;
+                    shortcutHeld = true;
                 }
 
             } else if (DayCycleManager.Instance.IsDay && !Global.isPaused)
             {
                 if (controls.Keyboard.Plant.ReadValue<float>() != 0)
                 {
-                    if(!escapeRelease)
+                    if(!shortcutHeld)
                     {
                         FarmUIManager.Instance.TogglePlantCrop();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.Water.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         FarmUIManager.Instance.ToggleWaterCrop();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.Fertilize.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         FarmUIManager.Instance.ToggleFertilizeCrop();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.Harvest.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         FarmUIManager.Instance.ToggleHarvestCrop();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.Weed.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         FarmUIManager.Instance.ToggleWeeding();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.Tinker.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         FarmUIManager.Instance.ToggleTinkering();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.Fence.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         FarmUIManager.Instance.ToggleFencing();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.FarmHouse.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         FarmUIManager.Instance.ToggleShop();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
                 else if (controls.Keyboard.Spacebar.ReadValue<float>() != 0)
                 {
-                    if (!escapeRelease)
+                    if (!shortcutHeld)
                     {
                         PlayerController.Instance.EnvInteraction();
-                        escapeRelease = true;
+                        shortcutHeld = true;
                     }
                 }
-                else escapeRelease = false;
+                else shortcutHeld = false;
             }
-            else escapeRelease = false;
+            else shortcutHeld = false;
         }
         catch (Exception e) { Debug.LogError(e); }
     }
