@@ -109,7 +109,7 @@ public class DevMenuManager : MonoBehaviour
 
     private PlayerControls controls;
 
-    private bool buttonRelease;
+    private bool buttonHeld;
     private float buttonInput;
 
     /// <summary>
@@ -132,9 +132,9 @@ public class DevMenuManager : MonoBehaviour
         // does not flip it every frame.
         if (buttonInput != 0)
         {
-            if (!buttonRelease)
+            if (!buttonHeld)
             {
-                buttonRelease = true;
+                buttonHeld = true;
                 panel.SetActive(!panel.activeSelf);
                 UpdateValues();
             }
@@ -142,7 +142,7 @@ public class DevMenuManager : MonoBehaviour
         else
         {
             // Re-arms the toggle only after the key reads zero again.
-            buttonRelease = false;
+            buttonHeld = false;
         }
     }
 
